@@ -1,0 +1,7 @@
+namespace pelranor.Outlook.AddIn.SettingEncryptionHelper.Resources
+{
+    public class RegionNames
+    {
+        public const string MainRegion = "MainRegion";
+    }
+}

@@ -1,0 +1,66 @@
+namespace pelranor.Outlook.AddIn.SettingEncryptionHelper.ViewModels
+{
+    using System;
+    using System.Security.Cryptography;
+    using System.Windows.Input;
+    using _prironor.WpfExtensions.ViewModels;
+    using Microsoft.Practices.Prism.Commands;
+
+    public class KeyGenerationViewModel : BaseViewModel
+    {
+        string keyInitializer;
+        string key;
+        ICommand generateKeyCommand;
+        public static byte[] salt = { 0x00, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00 };
+
+        public KeyGenerationViewModel()
+        {
+            GenerateKeyCommand = new DelegateCommand(GenerateKey, () => !string.IsNullOrWhiteSpace(KeyInitializer));
+        }
+
+        public string KeyInitializer
+        {
+            get
+            {
+                return keyInitializer;
+            }
+            set
+            {
+                keyInitializer = value;
+                RaisePropertyChanged(() => KeyInitializer);
+                ((DelegateCommand)GenerateKeyCommand).RaiseCanExecuteChanged();
+            }
+        }
+
+        public string Key
+        {
+            get
+            {
+                return key;
+            }
+            private set
+            {
+                key = value;
+                RaisePropertyChanged(() => Key);
+            }
+        }
+
+        public ICommand GenerateKeyCommand
+        {
+            get
+            {
+                return generateKeyCommand;
+            }
+            set
+            {
+                generateKeyCommand = value;
+                RaisePropertyChanged(() => GenerateKeyCommand); 
+            }
+        }
+
+        private void GenerateKey()
+        {
+            Key = Convert.ToBase64String(new Rfc2898DeriveBytes(KeyInitializer, salt).GetBytes(32)); //You can specify the length in bytes
+        }
+    }
+}
