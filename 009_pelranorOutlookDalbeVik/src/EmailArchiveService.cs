@@ -65,11 +65,11 @@ namespace pelranor.Outlook.DalbeVik
       string customer = GetCustomerIdFromServiceUrl(this.pelranorServiceSettings.URI);
       string fixedkey = this.pelranorServiceSettings.Key;
       // For incoming mail the sender goes in "from". For outgoing mail the sender goes in "to".
-      string from = mailItem.Direction == MailItemDirection.Incoming ? mailItem.SenderMailAddress : mailItem.SelectedReceiverEmailAddress;
-      string to = mailItem.Direction == MailItemDirection.Incoming ? mailItem.SelectedReceiverEmailAddress : mailItem.SenderMailAddress;
+      string from = mailItem.Direction == MailItemDirection.Inbound ? mailItem.SenderMailAddress : mailItem.SelectedReceiverEmailAddress;
+      string to = mailItem.Direction == MailItemDirection.Inbound ? mailItem.SelectedReceiverEmailAddress : mailItem.SenderMailAddress;
       string subject = mailItem.Subject;
       string body = mailItem.BodyAsText;
-      string messageDirection = mailItem.Direction == MailItemDirection.Incoming ? "In" : "Out";
+      string messageDirection = mailItem.Direction == MailItemDirection.Inbound ? "In" : "Out";
 
       // Fourteen digits from year to second on a 24-hour clock, with no separators. SentDate is
       // used as given, with no time zone conversion.

@@ -130,6 +130,7 @@ namespace _prironor.OutlookIntegration.ViewModels
 
         string IAttachmentViewModelBase.Error
         {
+            get { return this.Error; }
             set
             {
                 this.Error = value;

@@ -13,11 +13,11 @@ namespace _prironor.OutlookIntegration.ViewModels
         /// <summary>
         ///     The mail was sent by the logged on recipient.
         /// </summary>
-        Sent = 1,
+        Outbound = 1,
 
         /// <summary>
         ///     The mail was received by the logged on recipient.
         /// </summary>
-        Received = 2
+        Inbound = 2
     }
 }

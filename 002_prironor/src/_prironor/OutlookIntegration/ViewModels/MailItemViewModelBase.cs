@@ -365,6 +365,7 @@ namespace _prironor.OutlookIntegration.ViewModels
 
         string IMailItemViewModelBase<TAttachmentViewModel>.Error
         {
+            get { return this.Error; }
             set
             {
                 this.Error = value;

@@ -8,7 +8,6 @@ namespace Microsoft.Office.Interop.Outlook
     //     object can be an Outlook contact, private distribution list, a private or public
     //     folder, an LDAP or SMTP entry or a Microsoft Exchange entry.
     [Guid("0006304B-0000-0000-C000-000000000046")]
-    [TypeIdentifier]
     [ComImport()]
     public interface AddressEntry
     {

@@ -6,7 +6,6 @@ namespace Microsoft.Office.Interop.Outlook
     // Summary:
     //     Represents an attachment item in the Outlook Object Model.
     [Guid("00063007-0000-0000-C000-000000000046")]
-    [TypeIdentifier]
     [ComImport()]
     public interface Attachment
     {

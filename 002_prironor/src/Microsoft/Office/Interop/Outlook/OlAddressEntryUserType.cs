@@ -4,7 +4,6 @@ namespace Microsoft.Office.Interop.Outlook
 {
     // Summary:
     //     Indicates the type of address entry.
-    [TypeIdentifier("00062fff-0000-0000-c000-000000000046", "Microsoft.Office.Interop.Outlook.OlAddressEntryUserType")]
     public enum OlAddressEntryUserType
     {
         //

@@ -4,7 +4,6 @@ namespace Microsoft.Office.Interop.Outlook
 {
     // Summary:
     //     Specifies the format in which the item will be saved.
-    [TypeIdentifier("00062fff-0000-0000-c000-000000000046", "Microsoft.Office.Interop.Outlook.OlSaveAsType")]
     public enum OlSaveAsType
     {
         //

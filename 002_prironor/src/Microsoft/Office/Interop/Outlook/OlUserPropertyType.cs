@@ -4,7 +4,6 @@ namespace Microsoft.Office.Interop.Outlook
 {
     // Summary:
     //     Describes the type of the UserProperty object.
-    [TypeIdentifier("00062fff-0000-0000-c000-000000000046", "Microsoft.Office.Interop.Outlook.OlUserPropertyType")]
     public enum OlUserPropertyType
     {
         //

@@ -6,7 +6,6 @@ namespace Microsoft.Office.Interop.Outlook
     // Summary:
     //     Defines the interface implemented by a custom property page added to the Outlook.FolderSite.
     [Guid("0006307E-0000-0000-C000-000000000046")]
-    [TypeIdentifier]
     [ComImport()]
     public interface PropertyPage
     {

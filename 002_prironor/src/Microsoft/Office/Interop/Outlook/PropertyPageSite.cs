@@ -7,7 +7,6 @@ namespace Microsoft.Office.Interop.Outlook
     //     Defines a method implemented by an Outlook instance to support the custom property
     //     page extension model.
     [Guid("0006307F-0000-0000-C000-000000000046")]
-    [TypeIdentifier]
     [ComImport()]
     public interface PropertyPageSite
     {

@@ -6,7 +6,6 @@ namespace Microsoft.Office.Interop.Outlook
     // Summary:
     //     Represents a recipient in the Microsoft Outlook object model.
     [Guid("00063045-0000-0000-C000-000000000046")]
-    [TypeIdentifier]
     [ComImport()]
     public interface Recipient
     {

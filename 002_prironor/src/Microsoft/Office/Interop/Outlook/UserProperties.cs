@@ -5,7 +5,6 @@ namespace Microsoft.Office.Interop.Outlook
 {
     // Summary:
     //     Represents a Microsoft Outlook UserProperties collection.
-    [TypeIdentifier]
     [Guid("0006303D-0000-0000-C000-000000000046")]
     [ComImport()]
     public interface UserProperties : IEnumerable

@@ -6,7 +6,6 @@ namespace Microsoft.Office.Interop.Outlook
 {
     // Summary:
     //     Represents a custom property in the Microsoft Outlook object model.
-    [TypeIdentifier]
     [Guid("00063042-0000-0000-C000-000000000046")]
     [DefaultMember("Value")]
     [ComImport()]

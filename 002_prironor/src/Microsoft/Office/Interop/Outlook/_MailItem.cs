@@ -6,7 +6,6 @@ namespace Microsoft.Office.Interop.Outlook
 {
     // Summary:
     //     Represents a mail item in an Outlook folder.
-    [TypeIdentifier]
     [Guid("00063034-0000-0000-C000-000000000046")]
     [ComImport()]
     public interface _MailItem
@@ -76,6 +75,16 @@ namespace Microsoft.Office.Interop.Outlook
         //     Returns the time and date the item was sent. Read-only DateTime.
         [DispId(57)]
         DateTime SentOn { [MethodImpl(MethodImplOptions.InternalCall)] [DispId(57)] get; }
+        //
+        // Summary:
+        //     Returns the unique Entry ID of the object.
+        [DispId(61470)]
+        string EntryID { [MethodImpl(MethodImplOptions.InternalCall)] [return: MarshalAs(UnmanagedType.BStr)] [DispId(61470)] get; }
+        //
+        // Summary:
+        //     The Account under which the mail item is to be sent.
+        [DispId(64209)]
+        Account SendUsingAccount { [MethodImpl(MethodImplOptions.InternalCall)] [return: MarshalAs(UnmanagedType.Interface)] [DispId(64209)] get; [MethodImpl(MethodImplOptions.InternalCall)] [DispId(64209)] [param: In] [param: MarshalAs(UnmanagedType.Interface)] set; }
         //
         // Summary:
         //     The AddressEntry of the item sender.
