@@ -12,6 +12,7 @@ using Xunit;
 
 namespace pelranor.Tests
 {
+    [Collection("config")]
     public class OutlookIntegrationTests
     {
         private class Attachment : AttachmentViewModelBase
