@@ -28,7 +28,7 @@ namespace pelranor.Tests
     public class SettingsTests
     {
         /// <summary>The container as the add-in's bootstrapper and the two settings modules fill it.</summary>
-        private static IUnityContainer CreateContainer(string settingsLocation)
+        internal static IUnityContainer CreateContainer(string settingsLocation)
         {
             var container = new UnityContainer();
             container.RegisterInstance<IUnityContainer>(container);

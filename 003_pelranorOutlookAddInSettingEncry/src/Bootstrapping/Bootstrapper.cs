@@ -17,7 +17,10 @@ namespace pelranor.Outlook.AddIn.SettingEncryptionHelper.Bootstrapping
     using pelranor.Outlook.AddIn.SettingEncryptionHelper.ViewModels;
     using pelranor.Outlook.AddIn.SettingEncryptionHelper.Views;
     using pelranor.Outlook.Common.Config;
+    using Category = Microsoft.Practices.Prism.Logging.Category;
     using ILogger = _prironor.ApplicationExtensions.Logging.ILogger;
+    using LifetimeManager = _prironor.ApplicationExtensions.DependencyInjection.LifetimeManager;
+    using Priority = Microsoft.Practices.Prism.Logging.Priority;
     using ViewModels = pelranor.Outlook.AddIn.SettingEncryptionHelper.ViewModels;
     using Views = pelranor.Outlook.AddIn.SettingEncryptionHelper.Views;
 
@@ -246,7 +249,7 @@ namespace pelranor.Outlook.AddIn.SettingEncryptionHelper.Bootstrapping
 
         public void Log(string message, _prironor.ApplicationExtensions.Logging.Category category, _prironor.ApplicationExtensions.Logging.Priority priority)
         {
-            loggerfacade.Log(message, category, priority);
+            loggerfacade.Log(message, (Microsoft.Practices.Prism.Logging.Category)category, (Microsoft.Practices.Prism.Logging.Priority)priority);
         }
     }
 }

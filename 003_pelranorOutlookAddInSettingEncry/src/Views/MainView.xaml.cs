@@ -4,7 +4,6 @@ namespace pelranor.Outlook.AddIn.SettingEncryptionHelper.Views
     using System.Windows;
     using System.Windows.Controls.Primitives;
     using _prironor.WpfExtensions.ViewModels;
-    using Microsoft.Practices.Prism.Mvvm;
     using Resources;
 
     /// <summary>

@@ -2,7 +2,6 @@ namespace pelranor.Outlook.AddIn.SettingEncryptionHelper.Views
 {
     using System.Windows.Controls;
     using _prironor.WpfExtensions.ViewModels;
-    using Microsoft.Practices.Prism.Mvvm;
 
     /// <summary>
     /// Interaction logic for SettingEncryptionView.xaml
