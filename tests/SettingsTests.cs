@@ -51,9 +51,8 @@ namespace pelranor.Tests
         }
 
         /// <summary>A settings list with user, group and default entries and an encrypted service key.</summary>
-        private static string SettingsJson(IUnityContainer container)
+        private static string SettingsJson(IUnityContainer container, string keyName)
         {
-            var keyName = "key-" + Guid.NewGuid().ToString("N");
             var key = Convert.ToBase64String(Enumerable.Range(1, 32).Select(i => (byte)i).ToArray());
             container.Resolve<IKeyProtection>().ProtectAndSaveKey(keyName, key, true);
             var encryption = new RijndaelManagedEncryption();
@@ -68,6 +67,18 @@ namespace pelranor.Tests
   {{ ""Key"": ""PelranorServiceV2.Main.Key"", ""Value"": ""{cipher}"", ""Encrypted"": ""SYMETRIC"",
      ""EncryptionParameters"": {{ ""KeyName"": ""{keyName}"", ""IV"": ""{Convert.ToBase64String(iv)}"" }} }}
 ]";
+        }
+
+        private static void AssertSettingsRead(IUnityContainer container, string keyName)
+        {
+            try
+            {
+                AssertSettingsRead(container);
+            }
+            finally
+            {
+                container.Resolve<IKeyProtection>().DeleteKey(keyName);
+            }
         }
 
         private static void AssertSettingsRead(IUnityContainer container)
@@ -86,10 +97,11 @@ namespace pelranor.Tests
         {
             var file = "settings-" + Guid.NewGuid().ToString("N") + ".json";
             var container = CreateContainer(file);
-            File.WriteAllText(file, SettingsJson(container));
+            var keyName = "key-" + Guid.NewGuid().ToString("N");
+            File.WriteAllText(file, SettingsJson(container, keyName));
             try
             {
-                AssertSettingsRead(container);
+                AssertSettingsRead(container, keyName);
             }
             finally
             {
@@ -102,7 +114,8 @@ namespace pelranor.Tests
         {
             var port = FreePort();
             var container = CreateContainer($"http://127.0.0.1:{port}/pelranor/settings.json");
-            var body = Encoding.UTF8.GetBytes(SettingsJson(container));
+            var keyName = "key-" + Guid.NewGuid().ToString("N");
+            var body = Encoding.UTF8.GetBytes(SettingsJson(container, keyName));
             using (var listener = new HttpListener())
             {
                 listener.Prefixes.Add($"http://127.0.0.1:{port}/");
@@ -113,7 +126,7 @@ namespace pelranor.Tests
                     t.Result.Response.Close();
                 });
 
-                AssertSettingsRead(container);
+                AssertSettingsRead(container, keyName);
                 serving.Wait(5000);
             }
         }

@@ -38,15 +38,6 @@ namespace Microsoft.Practices.Unity
         public override void SetValue(object newValue) => this.value = newValue;
     }
 
-    public class TransientLifetimeManager : LifetimeManager
-    {
-        public override object GetValue() => null;
-
-        public override void SetValue(object newValue)
-        {
-        }
-    }
-
     public abstract class InjectionMember
     {
     }

@@ -12,12 +12,6 @@ namespace _prironor.DnsResolver
 
     public class RecordSRV
     {
-        public ushort PRIORITY { get; set; }
-
-        public ushort WEIGHT { get; set; }
-
-        public ushort PORT { get; set; }
-
         /// <summary>
         /// The target host as DNS writes it, with its trailing dot.
         /// </summary>
@@ -68,7 +62,7 @@ namespace _prironor.DnsResolver
                 return new Response
                 {
                     RecordsSRV = result.Answers.SrvRecords()
-                        .Select(r => new RecordSRV { PRIORITY = r.Priority, WEIGHT = r.Weight, PORT = r.Port, TARGET = r.Target.Value })
+                        .Select(r => new RecordSRV { TARGET = r.Target.Value })
                         .ToArray()
                 };
             }

@@ -1,5 +1,4 @@
 using System.Collections;
-using System.Runtime.CompilerServices;
 using System.Runtime.InteropServices;
 
 namespace Microsoft.Office.Interop.Outlook
@@ -10,9 +9,5 @@ namespace Microsoft.Office.Interop.Outlook
     [ComImport()]
     public interface Selection : IEnumerable
     {
-        // Summary:
-        //     Returns the number of selected items.
-        [DispId(80)]
-        int Count { [MethodImpl(MethodImplOptions.InternalCall)] [DispId(80)] get; }
     }
 }
