@@ -41,3 +41,56 @@ namespace pelranor.Tests
         }
     }
 }
+
+namespace pelranor.Tests
+{
+    using System.IO;
+    using _prironor.ApplicationExtensions.DependencyInjection;
+    using Microsoft.Practices.Prism.Regions;
+    using Microsoft.Practices.Unity;
+    using LifetimeManager = _prironor.ApplicationExtensions.DependencyInjection.LifetimeManager;
+    using pelranor.Outlook.Common.Services;
+    using pelranor.Outlook.Common.ViewModels;
+    using pelranor.Outlook.DalbeVik.Modularity;
+    using pelranor.Outlook.UI.Modularity;
+    using pelranor.Outlook.UI.Services;
+    using pelranor.Outlook.UI.Validations;
+    using pelranor.Outlook.UI.ViewModelFactories;
+    using pelranor.Outlook.UI.ViewModels;
+
+    internal static class Modules
+    {
+        /// <summary>
+        /// The container as the settings modules, the UI module and the DalbeVik module fill it; the UI module's
+        /// views and their templates are left out (WPF), the dialog region is a plain one.
+        /// </summary>
+        internal static IUnityContainer Create(string settingsLocation)
+        {
+            var container = SettingsTests.CreateContainer(settingsLocation);
+            container.RegisterType<IRegionManager, RegionManager>(new ContainerControlledLifetimeManager());
+            container.Resolve<IRegionManager>().Regions.Add("DialogMainRegion", new SingleActiveRegion());
+            var modules = container.Resolve<IDependencyContainer>();
+            modules.RegisterInstance(modules.TryResolve<ModuleStringsHandler>());
+            modules.RegisterType<IAttachmentViewModelFactory<AttachmentViewModel>, AttachmentViewModelFactory>(LifetimeManager.Singleton);
+            modules.RegisterType<IMailItemViewModelFactory<MailItemViewModel, AttachmentViewModel>, MailItemViewModelFactory>(LifetimeManager.Singleton);
+            modules.RegisterType<IOpenInBrowserService, OpenInBrowserService>(LifetimeManager.Singleton);
+            modules.RegisterType<IGetResourceService, GetResourceService>(LifetimeManager.Singleton);
+            modules.RegisterType<IShellViewModel, ShellViewModel>(LifetimeManager.Singleton);
+            modules.RegisterType<IMailArchiveProcessViewModelFactory, MailArchiveProcessViewModelFactory>(LifetimeManager.Singleton);
+            modules.RegisterType<IValidateSettingsLocation, ValidateSettingsLocation>(LifetimeManager.Singleton);
+            modules.RegisterType<IAddKeyViewModelFactory, AddKeyViewModelFactory>(LifetimeManager.Singleton);
+            modules.RegisterInstance(modules.TryResolve<ExportEmailDialogService>());
+            modules.RegisterInstance(modules.TryResolve<EmailPropertyService>());
+            new DalbeVikModule(modules, null).Initialize();
+            return container;
+        }
+
+        /// <summary>A settings file naming one archive service; deleted by the caller.</summary>
+        internal static string SettingsFile(string serviceUri)
+        {
+            var file = Path.GetFullPath("settings-" + Guid.NewGuid().ToString("N") + ".json");
+            File.WriteAllText(file, $@"[ {{ ""Key"": ""PelranorServiceV2.Main.URI"", ""Value"": ""{serviceUri}"" }}, {{ ""Key"": ""PelranorServiceV2.Main.Key"", ""Value"": ""fixed-key"" }} ]");
+            return file;
+        }
+    }
+}

@@ -84,7 +84,7 @@ namespace pelranor.Outlook.UI.Modularity
             this.container.RegisterInstance(this.container.Resolve<MsgBoxHandler>());
 
             this.container.RegisterType<IAttachmentViewModelFactory<AttachmentViewModel>, AttachmentViewModelFactory>(LifetimeManager.Singleton);
-            this.container.RegisterType<IMailItemViewModelFactory<MailItemViewModel, AttachmentViewModel>, MailItemViewModel>(LifetimeManager.Singleton);
+            this.container.RegisterType<IMailItemViewModelFactory<MailItemViewModel, AttachmentViewModel>, MailItemViewModelFactory>(LifetimeManager.Singleton);
             this.container.RegisterType<IOpenInBrowserService, OpenInBrowserService>(LifetimeManager.Singleton);
 
             this.container.RegisterType<IGetResourceService, GetResourceService>(LifetimeManager.Singleton);

@@ -4,7 +4,6 @@ namespace pelranor.Outlook.UI.Services
   using System.Drawing;
   using System.Linq;
   using _prironor.ApplicationExtensions.Events;
-  using Microsoft.Practices.Prism.Events;
   using Microsoft.Practices.Prism.PubSubEvents;
   using pelranor.Outlook.Common.Services;
   using pelranor.Outlook.UI.Events;

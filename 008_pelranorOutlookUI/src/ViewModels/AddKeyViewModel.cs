@@ -1,7 +1,5 @@
 using _prironor.ApplicationExtensions.DependencyInjection;
 using _prironor.ApplicationExtensions.Logging;
-using _prironor.ApplicationExtensions.Localization;
-using _prironor.OutlookIntegration.LogSecurity;
 using _prironor.WpfExtensions.ViewModels;
 using Microsoft.Practices.Prism.Commands;
 using System;
@@ -12,7 +10,6 @@ using pelranor.Outlook.Common.Services;
 using pelranor.Outlook.UI.DataViewModel;
 using System.Windows.Input;
 using System.Reflection;
-using _prironor.WpfExtensions.Validation;
 using Microsoft.Practices.Prism.PubSubEvents;
 using _prironor.ApplicationExtensions.Events;
 

@@ -1,4 +1,3 @@
-using _prironor.ApplicationExtensions.Localization;
 using _prironor.ApplicationExtensions.Logging;
 using _prironor.OutlookIntegration.Email;
 using _prironor.WpfExtensions.ViewModels;
@@ -16,7 +15,6 @@ using pelranor.Outlook.UI.ViewModelFactories;
 using System.Threading.Tasks;
 using pelranor.Outlook.Common.Services;
 using System;
-using _prironor.WpfExtensions.Validation;
 using System.ComponentModel;
 
 namespace pelranor.Outlook.UI.ViewModels

@@ -11,6 +11,7 @@ namespace pelranor.Outlook.UI.ViewModels
     using _prironor.ApplicationExtensions.Logging;
     using _prironor.WpfExtensions.ViewModels;
 
+    using Microsoft.Practices.Prism.Commands;
     using Microsoft.Practices.Prism.PubSubEvents;
 
     using pelranor.Outlook.Common.Events;
@@ -64,7 +65,8 @@ namespace pelranor.Outlook.UI.ViewModels
             this.archiveService = archiveService;
             this.eventAggregator = eventAggregator;
             this.openInBrowserService = openInBrowserService;
-
+            // A result row's open button passes the result's ErrorReference, the link to the record the service holds.
+            this.OpenErrorReferenceCommand = new DelegateCommand<string>(this.openInBrowserService.ShowUrl);
         }
 
         public async Task ArchiveSelectedEmails(IEnumerable<MailItemViewModel> emailsToArchive)
@@ -204,6 +206,8 @@ namespace pelranor.Outlook.UI.ViewModels
                 this.RaisePropertyChanged(() => this.ArchiveResults);
             }
         }
+
+        public ICommand OpenErrorReferenceCommand { get; private set; }
 
         public ICommand CloseArchiveProcessDialogCommand
         {

@@ -93,6 +93,7 @@ namespace pelranor.Outlook.UI.ViewModels
 
         string IMailItemViewModelBase<IAttachmentViewModel>.Error
         {
+            get { return this.Error; }
             set { this.Error = value; }
         }
 

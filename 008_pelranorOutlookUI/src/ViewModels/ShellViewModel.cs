@@ -4,7 +4,6 @@ namespace pelranor.Outlook.UI.ViewModels
     using System.Drawing;
     using System.Linq;
     using _prironor.OutlookIntegration.Email;
-    using _prironor.OutlookIntegration.Ribbon;
     using _prironor.WpfExtensions.ViewModels;
     using Microsoft.Office.Interop.Outlook;
     using Microsoft.Practices.Prism.PubSubEvents;
