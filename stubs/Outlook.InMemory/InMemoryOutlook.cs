@@ -1,6 +1,6 @@
 // Stand-in for Outlook (the host program, not rebuilt): an in-memory Outlook whose classes implement the
 // interop interfaces declared in 002, so that the add-in's own code runs on it: the application with its
-// active explorer and selection, inspectors, mail items with sender, recipients, send-using account,
+// active explorer and selection, the Options dialog's pages, inspectors, mail items with sender, recipients, send-using account,
 // attachments whose bytes come through the PropertyAccessor, user properties, Save and SaveAs.
 using System;
 using System.Collections;
@@ -20,6 +20,21 @@ namespace Outlook.InMemory
         public object Window { get; set; }
 
         public object ActiveWindow() => this.Window ?? this.ActiveExplorer;
+
+        public event ApplicationEvents_11_OptionsPagesAddEventHandler OptionsPagesAdd;
+
+        /// <summary>Opens the Options dialog: gives the pages the add-ins added, with their titles.</summary>
+        public OutlookPropertyPages OpenOptions()
+        {
+            var pages = new OutlookPropertyPages();
+            this.OptionsPagesAdd?.Invoke(pages);
+            return pages;
+        }
+    }
+
+    public class OutlookPropertyPages : Dictionary<string, object>, PropertyPages
+    {
+        public void Add(object Page, string Title) => this[Title] = Page;
     }
 
     public class OutlookExplorer : Explorer

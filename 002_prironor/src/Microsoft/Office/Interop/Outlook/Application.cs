@@ -16,5 +16,11 @@ namespace Microsoft.Office.Interop.Outlook
         [DispId(273)]
         [return: MarshalAs(UnmanagedType.IDispatch)]
         object ActiveWindow();
+
+        // Summary:
+        //     Occurs when the Options dialog box is opened; add-ins add their pages to Pages.
+        event ApplicationEvents_11_OptionsPagesAddEventHandler OptionsPagesAdd;
     }
+
+    public delegate void ApplicationEvents_11_OptionsPagesAddEventHandler(PropertyPages Pages);
 }
