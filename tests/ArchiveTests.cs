@@ -45,15 +45,6 @@ namespace pelranor.Tests
             return SelectedEmailHandlerFactory.Create(new RibbonControl { Context = explorer });
         }
 
-        private static int FreePort()
-        {
-            var listener = new TcpListener(IPAddress.Loopback, 0);
-            listener.Start();
-            var port = ((IPEndPoint)listener.LocalEndpoint).Port;
-            listener.Stop();
-            return port;
-        }
-
         /// <summary>The modules' container over a settings file naming the service at the given port; the file is deleted after.</summary>
         private static void WithService(int port, Action<IUnityContainer> test)
         {
@@ -68,6 +59,17 @@ namespace pelranor.Tests
             }
         }
 
+        /// <summary>The stand-in import service started on a free loopback port, and the modules' container naming it.</summary>
+        private static void WithImportService(Action<ImportService, IUnityContainer, int> test)
+        {
+            var port = SettingsTests.FreePort();
+            using (var service = new ImportService($"http://127.0.0.1:{port}/"))
+            {
+                service.Start();
+                WithService(port, container => test(service, container, port));
+            }
+        }
+
         /// <summary>The archive dialog for the selection, resolved in a child container as ExportEmailDialogService does.</summary>
         private static ArchiveEmailsDialogViewModel Dialog(IUnityContainer container, ISelectedEmailHandler selection)
         {
@@ -79,74 +81,64 @@ namespace pelranor.Tests
         [Fact]
         public void FastTrackArchivesTheSelectedMailsIntoTheService()
         {
-            var port = FreePort();
-            using (var service = new ImportService($"http://127.0.0.1:{port}/"))
+            WithImportService((service, container, port) =>
             {
-                service.Start();
-                WithService(port, container =>
-                {
-                    var incoming = Incoming("in");
-                    var outgoing = Outgoing("out");
-                    Assert.Equal("IPM.Note", incoming.MessageClass);
+                var incoming = Incoming("in");
+                var outgoing = Outgoing("out");
+                Assert.Equal("IPM.Note", incoming.MessageClass);
 
-                    container.Resolve<IShellViewModel>().ExportEmailFastTrack(Select(incoming, outgoing));
+                container.Resolve<IShellViewModel>().ExportEmailFastTrack(Select(incoming, outgoing));
 
-                    Assert.True(SpinWait.SpinUntil(() => outgoing.MessageClass == "IPM.Note.pelranor.Archived" && incoming.MessageClass == "IPM.Note.pelranor.Archived", 20000));
-                    var date = SentOn.ToUniversalTime().ToString("yyyyMMddHHmmss");
-                    var first = service.Messages[0];
-                    Assert.Equal(new[] { "42", "fixed-key", "them@example.test", "me@example.test", "in", "body of in", "In", date },
-                        new[] { first.Customer, first.FixedKey, first.From, first.To, first.Subject, first.Body, first.Direction, first.Date });
-                    Assert.Equal(new[] { "a.txt", "b.txt" }, first.Attachments.Select(a => a.FileName));
-                    Assert.Equal(Convert.ToBase64String(Encoding.ASCII.GetBytes("first")), Encoding.ASCII.GetString(first.Attachments[0].Data));
-                    var second = service.Messages[1];
-                    Assert.Equal(new[] { "you@example.test", "me@example.test", "Out" }, new[] { second.From, second.To, second.Direction });
-                    Assert.Empty(second.Attachments);
-                });
-            }
+                Assert.True(SpinWait.SpinUntil(() => outgoing.MessageClass == "IPM.Note.pelranor.Archived" && incoming.MessageClass == "IPM.Note.pelranor.Archived", 20000));
+                var date = SentOn.ToUniversalTime().ToString("yyyyMMddHHmmss");
+                var first = service.Messages[0];
+                Assert.Equal(new[] { "42", "fixed-key", "them@example.test", "me@example.test", "in", "body of in", "In", date },
+                    new[] { first.Customer, first.FixedKey, first.From, first.To, first.Subject, first.Body, first.Direction, first.Date });
+                Assert.Equal(new[] { "a.txt", "b.txt" }, first.Attachments.Select(a => a.FileName));
+                Assert.Equal(Convert.ToBase64String(Encoding.ASCII.GetBytes("first")), Encoding.ASCII.GetString(first.Attachments[0].Data));
+                var second = service.Messages[1];
+                Assert.Equal(new[] { "you@example.test", "me@example.test", "Out" }, new[] { second.From, second.To, second.Direction });
+                Assert.Empty(second.Attachments);
+            });
         }
 
         [Fact]
         public void TheDialogArchivesWhatIsLeftSelectedAndReportsAMessageTheServiceHolds()
         {
-            var port = FreePort();
-            using (var service = new ImportService($"http://127.0.0.1:{port}/"))
+            WithImportService((service, container, port) =>
             {
-                service.Start();
-                WithService(port, container =>
-                {
-                    var kept = Incoming("kept");
-                    var left = Outgoing("left out");
-                    var dialog = Dialog(container, Select(kept, left));
-                    Assert.Equal("Main", dialog.SelectedTargetService.Name);
-                    dialog.Emails[1].IsSelectedForArchiving = false;
-                    dialog.Emails[0].Attachments.First().IsSelectedForArchiving = false;
-                    dialog.Emails[0].SelectedReceiverEmailAddress = "other@example.test";
+                var kept = Incoming("kept");
+                var left = Outgoing("left out");
+                var dialog = Dialog(container, Select(kept, left));
+                Assert.Equal("Main", dialog.SelectedTargetService.Name);
+                dialog.Emails[1].IsSelectedForArchiving = false;
+                dialog.Emails[0].Attachments.First().IsSelectedForArchiving = false;
+                dialog.Emails[0].SelectedReceiverEmailAddress = "other@example.test";
 
-                    ((DelegateCommand)dialog.ArchiveMailItemCommand).Execute().Wait();
+                ((DelegateCommand)dialog.ArchiveMailItemCommand).Execute().Wait();
 
-                    Assert.True(dialog.ArchiveProcessViewModel.Successful);
-                    var stored = service.Messages.Single();
-                    Assert.Equal("other@example.test", stored.To);
-                    Assert.Equal("b.txt", stored.Attachments.Single().FileName);
-                    Assert.Equal("IPM.Note", left.MessageClass);
+                Assert.True(dialog.ArchiveProcessViewModel.Successful);
+                var stored = service.Messages.Single();
+                Assert.Equal("other@example.test", stored.To);
+                Assert.Equal("b.txt", stored.Attachments.Single().FileName);
+                Assert.Equal("IPM.Note", left.MessageClass);
 
-                    var again = Dialog(container, Select(kept));
-                    again.Emails[0].SelectedReceiverEmailAddress = "other@example.test";
-                    ((DelegateCommand)again.ArchiveMailItemCommand).Execute().Wait();
+                var again = Dialog(container, Select(kept));
+                again.Emails[0].SelectedReceiverEmailAddress = "other@example.test";
+                ((DelegateCommand)again.ArchiveMailItemCommand).Execute().Wait();
 
-                    var result = again.ArchiveProcessViewModel.ArchiveResults.Single().Result;
-                    Assert.False(again.ArchiveProcessViewModel.Successful);
-                    Assert.Equal("The service already holds this e-mail.", result.ErrorMessage);
-                    Assert.Equal($"http://127.0.0.1:{port}/messages?Search=1&searchMessageIDs=1", result.ErrorReference);
-                    Assert.Single(service.Messages);
-                });
-            }
+                var result = again.ArchiveProcessViewModel.ArchiveResults.Single().Result;
+                Assert.False(again.ArchiveProcessViewModel.Successful);
+                Assert.Equal("The service already holds this e-mail.", result.ErrorMessage);
+                Assert.Equal($"http://127.0.0.1:{port}/messages?Search=1&searchMessageIDs=1", result.ErrorReference);
+                Assert.Single(service.Messages);
+            });
         }
 
         [Fact]
         public void AnUnreachableServiceGivesTheCommunicationErrorAndTheMailIsANoteAgain()
         {
-            WithService(FreePort(), container =>
+            WithService(SettingsTests.FreePort(), container =>
             {
                 var mail = Incoming("nowhere");
                 var dialog = Dialog(container, Select(mail));
@@ -162,7 +154,7 @@ namespace pelranor.Tests
         [Fact]
         public void TheDialogCannotArchiveWithoutASelectedMailOrAReceiverAddress()
         {
-            WithService(FreePort(), container =>
+            WithService(SettingsTests.FreePort(), container =>
             {
                 var dialog = Dialog(container, Select(Incoming("one")));
                 Assert.True(dialog.ArchiveMailItemCommand.CanExecute(null));
@@ -180,7 +172,7 @@ namespace pelranor.Tests
         [Fact]
         public void OnShutdownMailsStillInProgressAreNotesAgain()
         {
-            var port = FreePort();
+            var port = SettingsTests.FreePort();
             var silent = new TcpListener(IPAddress.Loopback, port);
             silent.Start();
             WithService(port, container =>

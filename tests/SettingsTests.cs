@@ -172,7 +172,7 @@ namespace pelranor.Tests
             }
         }
 
-        private static int FreePort()
+        internal static int FreePort()
         {
             var probe = new TcpListener(IPAddress.Loopback, 0);
             probe.Start();
