@@ -106,10 +106,12 @@ namespace Pelranor.ImportService
                         call = XDocument.Load(reader).Root.Element(Soap + "Body").Elements().First();
                     }
 
-                    answer = call.Name.LocalName == "import_message"
-                        ? Reply(call.Name.Namespace, "import_messageResponse", $"<import_messageReturn xsi:type=\"xsd:string\">{SecurityElement.Escape(this.Import(call))}</import_messageReturn>")
-                        : Fault($"Unknown operation {call.Name.LocalName}");
-                    context.Response.StatusCode = answer.Contains("soap:Fault") ? 500 : 200;
+                    if (call.Name.LocalName != "import_message")
+                    {
+                        throw new InvalidOperationException($"Unknown operation {call.Name.LocalName}");
+                    }
+
+                    answer = Reply(call.Name.Namespace, "import_messageResponse", $"<import_messageReturn xsi:type=\"xsd:string\">{SecurityElement.Escape(this.Import(call))}</import_messageReturn>");
                 }
                 catch (Exception ex)
                 {
