@@ -10,8 +10,11 @@ using System.Threading;
 using System.Xml.Linq;
 using _prironor.ApplicationExtensions.Config;
 using _prironor.ApplicationExtensions.Logging;
+using _prironor.OutlookIntegration.Behaviors;
 using _prironor.OutlookIntegration.Events;
 using Microsoft.Practices.Prism.PubSubEvents;
+using Microsoft.Practices.Prism.Regions;
+using Microsoft.Practices.ServiceLocation;
 using Microsoft.Practices.Unity;
 using Microsoft.Win32;
 using pelranor.Outlook.AddIn;
@@ -91,6 +94,7 @@ namespace pelranor.Tests
                 var marker = Guid.NewGuid().ToString();
                 container.Resolve<ILogger>().Log(marker, Category.Info, Priority.Low);
                 Assert.Contains(marker, File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "logs", "tests.log")));
+                Assert.Equal("logs/tests.log", container.Resolve<IPelranorOutlookConfig>().LogFile);
             });
         });
 
@@ -138,6 +142,40 @@ namespace pelranor.Tests
                 setup.SaveCommand.Execute();
                 Assert.Equal(string.Empty, SavedSettingsLocation() ?? string.Empty);
                 Assert.True(config.IsSetupDone);
+            });
+        }
+
+        [Fact]
+        public void APopupRegionIsNotFilledWithTheDialogsRegisteredForItsName()
+        {
+            var container = Modules.Create(null);
+            var regionManager = new RegionManager();
+            container.RegisterInstance<IRegionManager>(regionManager);
+            ServiceLocator.SetLocatorProvider(() => container.Resolve<IServiceLocator>());
+            regionManager.RegisterViewWithRegion("DialogMainRegion", () => container.Resolve<ArchiveEmailsDialogViewModel>());
+
+            RegionDialogBehavior.RegisterNewPopupRegion(IntPtr.Zero, "DialogMainRegion");
+
+            Assert.Empty(regionManager.Regions["DialogMainRegion"].Views);
+        }
+
+        [Fact]
+        public void TheFirstTimeSetupDialogOpensInTheDialogRegionAndLeavesItWhenSaved()
+        {
+            using (new DnsServer("127.0.0.2", "_pelranor._tcp.nowhere.test", "nowhere.test"))
+            WithSettingsFile((container, config, file) =>
+            {
+                config.IsSetupDone = false;
+                var region = container.Resolve<IRegionManager>().Regions["DialogMainRegion"];
+                container.Resolve<IEventAggregator>().GetEvent<SetupDialogEvent>().Publish(null);
+                var setup = Assert.IsType<SetupDialogViewModel>(region.ActiveViews.Single());
+
+                setup.IsDNSSelected = false;
+                setup.TextSettingLocation = file;
+                setup.SaveCommand.Execute();
+
+                Assert.Equal(file, SavedSettingsLocation());
+                Assert.Empty(region.Views);
             });
         }
 

@@ -81,6 +81,7 @@ namespace pelranor.Tests
             modules.RegisterType<IAddKeyViewModelFactory, AddKeyViewModelFactory>(LifetimeManager.Singleton);
             modules.RegisterInstance(modules.TryResolve<ExportEmailDialogService>());
             modules.RegisterInstance(modules.TryResolve<EmailPropertyService>());
+            modules.RegisterInstance(modules.TryResolve<SetupDialogService>());
             new DalbeVikModule(modules, null).Initialize();
             return container;
         }

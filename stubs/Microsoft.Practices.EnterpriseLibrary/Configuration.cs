@@ -81,10 +81,26 @@ namespace Microsoft.Practices.EnterpriseLibrary.Logging.Configuration
     /// <summary>Creates each listener as the type that its listenerDataType names.</summary>
     public class TraceListenerDataCollection : NamedElementCollection<TraceListenerData>
     {
+        private Queue<Type> parentListenerTypes;
+
         public TraceListenerDataCollection()
         {
             this.AddElementName = "listener-data";
         }
+
+        /// <summary>
+        /// A per-user configuration starts from the application's listeners: each copy that the base
+        /// creates is made as the type of the listener it copies.
+        /// </summary>
+        protected override void Reset(ConfigurationElement parentElement)
+        {
+            this.parentListenerTypes = new Queue<Type>(((TraceListenerDataCollection)parentElement).Select(listener => listener.GetType()));
+            base.Reset(parentElement);
+            this.parentListenerTypes = null;
+        }
+
+        protected override ConfigurationElement CreateNewElement() =>
+            this.parentListenerTypes?.Count > 0 ? (ConfigurationElement)Activator.CreateInstance(this.parentListenerTypes.Dequeue()) : base.CreateNewElement();
 
         protected override bool OnDeserializeUnrecognizedElement(string elementName, XmlReader reader)
         {

@@ -1,5 +1,5 @@
-// Stand-in for Prism 5's ContentControl region adapter: the region of a ContentControl shows its active
-// view, and its first view is activated when none is. (WPF: kept apart so that the rest runs without it.)
+// Stand-in for Prism 5's ContentControl region adapter: the region of a ContentControl is auto-populated,
+// shows its active view, and its first view is activated when none is. (WPF: kept apart so that the rest runs without it.)
 using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
@@ -32,6 +32,7 @@ namespace Microsoft.Practices.Prism.Regions
                 }
             };
             manager.Regions.Add(name, region);
+            region.Behaviors.Add(AutoPopulateRegionBehavior.BehaviorKey, new AutoPopulateRegionBehavior());
             if (!region.ActiveViews.Any() && region.Views.Any())
             {
                 region.Activate(region.Views.First());

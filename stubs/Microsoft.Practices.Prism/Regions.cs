@@ -1,10 +1,10 @@
 // Stand-in for Prism 5's regions (Microsoft.Practices.Prism.Regions): named regions in a region manager,
 // single-active regions, behaviours attached to their region, views registered with a region by name, and
-// the RegionName attached property with UpdateRegions creating the region of a ContentControl.
+// the RegionName attached property with UpdateRegions creating the region of a ContentControl. As in Prism,
+// only a region that an adapter creates is filled with the views registered for its name (auto-populate).
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using System.Collections.ObjectModel;
 using System.Collections.Specialized;
 using System.Linq;
 using System.Windows;
@@ -122,8 +122,34 @@ namespace Microsoft.Practices.Prism.Regions
             this.activeViews.Remove(view);
         }
 
-        private class ViewsCollection : ObservableCollection<object>, IViewsCollection
+        /// <summary>As Prism's: each change builds a new list, so an enumeration in progress goes on over its own.</summary>
+        private class ViewsCollection : IViewsCollection
         {
+            private List<object> items = new List<object>();
+
+            public event NotifyCollectionChangedEventHandler CollectionChanged;
+
+            public bool Contains(object value) => this.items.Contains(value);
+
+            public void Add(object view)
+            {
+                this.items = new List<object>(this.items) { view };
+                this.CollectionChanged?.Invoke(this, new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Add, view, this.items.Count - 1));
+            }
+
+            public void Remove(object view)
+            {
+                var index = this.items.IndexOf(view);
+                if (index >= 0)
+                {
+                    this.items = this.items.Where((item, i) => i != index).ToList();
+                    this.CollectionChanged?.Invoke(this, new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Remove, view, index));
+                }
+            }
+
+            public IEnumerator<object> GetEnumerator() => this.items.GetEnumerator();
+
+            IEnumerator IEnumerable.GetEnumerator() => this.GetEnumerator();
         }
 
         private class BehaviorCollection : Dictionary<string, IRegionBehavior>, IRegionBehaviorCollection
@@ -155,6 +181,14 @@ namespace Microsoft.Practices.Prism.Regions
             }
             base.Activate(view);
         }
+    }
+
+    /// <summary>Fills its region with the views registered for the region's name, now and as more are registered.</summary>
+    internal class AutoPopulateRegionBehavior : RegionBehavior
+    {
+        public const string BehaviorKey = "AutoPopulate";
+
+        protected override void OnAttach() => ((RegionManager)this.Region.RegionManager).PopulateRegion(this.Region);
     }
 
     public interface IRegionCollection : IEnumerable<IRegion>
@@ -237,7 +271,7 @@ namespace Microsoft.Practices.Prism.Regions
             return this.RegisterViewWithRegion(regionName, () => Microsoft.Practices.ServiceLocation.ServiceLocator.Current.GetInstance(viewType));
         }
 
-        /// <summary>The view is added now where the region exists, else when the region is added.</summary>
+        /// <summary>The view is added now to an auto-populated region of that name, else when such a region is made.</summary>
         public IRegionManager RegisterViewWithRegion(string regionName, Func<object> getContentDelegate)
         {
             if (!this.registeredViews.TryGetValue(regionName, out var list))
@@ -245,7 +279,7 @@ namespace Microsoft.Practices.Prism.Regions
                 this.registeredViews[regionName] = list = new List<Func<object>>();
             }
             list.Add(getContentDelegate);
-            if (this.regions.ContainsRegionWithName(regionName))
+            if (this.regions.ContainsRegionWithName(regionName) && this.regions[regionName].Behaviors.ContainsKey(AutoPopulateRegionBehavior.BehaviorKey))
             {
                 this.regions[regionName].Add(getContentDelegate());
             }
@@ -260,9 +294,9 @@ namespace Microsoft.Practices.Prism.Regions
             }
         }
 
-        private void OnRegionAdded(string regionName, IRegion region)
+        internal void PopulateRegion(IRegion region)
         {
-            if (this.registeredViews.TryGetValue(regionName, out var list))
+            if (this.registeredViews.TryGetValue(region.Name, out var list))
             {
                 foreach (var getContent in list)
                 {
@@ -302,7 +336,6 @@ namespace Microsoft.Practices.Prism.Regions
                 region.Name = regionName;
                 region.RegionManager = this.owner;
                 this.regions[regionName] = region;
-                this.owner.OnRegionAdded(regionName, region);
             }
 
             public bool ContainsRegionWithName(string regionName) => this.regions.ContainsKey(regionName);
