@@ -45,10 +45,10 @@ namespace pelranor.Tests
             return SelectedEmailHandlerFactory.Create(new RibbonControl { Context = explorer });
         }
 
-        /// <summary>The modules' container over a settings file naming the service at the given port; the file is deleted after.</summary>
-        private static void WithService(int port, Action<IUnityContainer> test)
+        /// <summary>The modules' container over a settings file naming the service at the given port, or a second one; the file is deleted after.</summary>
+        private static void WithService(int port, Action<IUnityContainer> test, int? secondPort = null)
         {
-            var file = Modules.SettingsFile($"http://127.0.0.1:{port}/import?customer=42");
+            var file = Modules.SettingsFile($"http://127.0.0.1:{port}/import?customer=42", secondPort == null ? null : $"http://127.0.0.1:{secondPort}/import?customer=43");
             try
             {
                 test(Modules.Create(file));
@@ -136,9 +136,36 @@ namespace pelranor.Tests
         }
 
         [Fact]
-        public void AnUnreachableServiceGivesTheCommunicationErrorAndTheMailIsANoteAgain()
+        public void TheDialogArchivesIntoTheServiceChosenForItAfterARunIntoAnother()
         {
-            WithService(SettingsTests.FreePort(), container =>
+            WithImportService((first, _, port) =>
+            {
+                var secondPort = SettingsTests.FreePort();
+                using (var second = new ImportService($"http://127.0.0.1:{secondPort}/"))
+                {
+                    second.Start();
+                    WithService(port, container =>
+                    {
+                        var fastTracked = Incoming("fast track");
+                        container.Resolve<IShellViewModel>().ExportEmailFastTrack(Select(fastTracked));
+                        Assert.True(SpinWait.SpinUntil(() => fastTracked.MessageClass == "IPM.Note.pelranor.Archived", 20000));
+
+                        var dialog = Dialog(container, Select(Incoming("chosen")));
+                        dialog.SelectedTargetService = dialog.AvailableTargetServices.Single(s => s.TargetServiceModel.Name == "Second");
+                        ((DelegateCommand)dialog.ArchiveMailItemCommand).Execute().Wait();
+
+                        Assert.Equal("fast track", first.Messages.Single().Subject);
+                        Assert.Equal("chosen", second.Messages.Single().Subject);
+                    }, secondPort);
+                }
+            });
+        }
+
+        [Fact]
+        public void AnUnreachableServiceGivesTheCommunicationErrorAndAMailArchivedOnRetryStaysArchivedAtShutdown()
+        {
+            var port = SettingsTests.FreePort();
+            WithService(port, container =>
             {
                 var mail = Incoming("nowhere");
                 var dialog = Dialog(container, Select(mail));
@@ -148,6 +175,15 @@ namespace pelranor.Tests
                 Assert.False(dialog.ArchiveProcessViewModel.Successful);
                 Assert.Equal("The archive service cannot be reached.", dialog.ArchiveProcessViewModel.ArchiveResults.Single().Result.ErrorMessage);
                 Assert.Equal("IPM.Note", mail.MessageClass);
+
+                using (var service = new ImportService($"http://127.0.0.1:{port}/"))
+                {
+                    service.Start();
+                    ((DelegateCommand)Dialog(container, Select(mail)).ArchiveMailItemCommand).Execute().Wait();
+                }
+                container.Resolve<IEventAggregator>().GetEvent<OutlookShutdownEvent>().Publish(null);
+
+                Assert.Equal("IPM.Note.pelranor.Archived", mail.MessageClass);
             });
         }
 

@@ -86,11 +86,12 @@ namespace pelranor.Tests
             return container;
         }
 
-        /// <summary>A settings file naming one archive service; deleted by the caller.</summary>
-        internal static string SettingsFile(string serviceUri)
+        /// <summary>A settings file naming one archive service, or a second one after it; deleted by the caller.</summary>
+        internal static string SettingsFile(string serviceUri, string secondServiceUri = null)
         {
             var file = Path.GetFullPath("settings-" + Guid.NewGuid().ToString("N") + ".json");
-            File.WriteAllText(file, $@"[ {{ ""Key"": ""PelranorServiceV2.Main.URI"", ""Value"": ""{serviceUri}"" }}, {{ ""Key"": ""PelranorServiceV2.Main.Key"", ""Value"": ""fixed-key"" }} ]");
+            var second = secondServiceUri == null ? string.Empty : $@", {{ ""Key"": ""PelranorServiceV2.Second.URI"", ""Value"": ""{secondServiceUri}"" }}, {{ ""Key"": ""PelranorServiceV2.Second.Key"", ""Value"": ""second-key"" }}";
+            File.WriteAllText(file, $@"[ {{ ""Key"": ""PelranorServiceV2.Main.URI"", ""Value"": ""{serviceUri}"" }}, {{ ""Key"": ""PelranorServiceV2.Main.Key"", ""Value"": ""fixed-key"" }}{second} ]");
             return file;
         }
     }

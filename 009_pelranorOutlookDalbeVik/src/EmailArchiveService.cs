@@ -56,7 +56,7 @@ namespace pelranor.Outlook.DalbeVik
     public async Task<IEmailArchiveResult> ArchiveEmailMessage(IMailItemViewModel mailItem)
     {
       // While the call runs, a client shutdown clears the archived message class. The handler is
-      // removed only after import returns without throwing.
+      // removed once the import has ended, whatever its outcome.
       Action<object> resetMailItemDelegate = obj => mailItem.ClearArchivedMessageClass();
       this.eventAggregator.GetEvent<OutlookShutdownEvent>().Subscribe(resetMailItemDelegate);
 
@@ -121,7 +121,6 @@ namespace pelranor.Outlook.DalbeVik
               );
           // The class is set whenever the call returns, even if it returns an error reference.
           mailItem.SetArchivedMessageClass();
-          this.eventAggregator.GetEvent<OutlookShutdownEvent>().Unsubscribe(resetMailItemDelegate);
 
           // An empty return means success. Any other return is a relative link to the record it
           // clashed with.
@@ -156,7 +155,7 @@ namespace pelranor.Outlook.DalbeVik
           };
           this.eventAggregator.GetEvent<GetLocalizedStringEvent>().Publish(message);
 
-          // On failure the class is cleared, and the shutdown handler stays subscribed.
+          // On failure the class is cleared.
           mailItem.ClearArchivedMessageClass();
 
           parsedResult = new EmailArchiveResult()
@@ -165,6 +164,7 @@ namespace pelranor.Outlook.DalbeVik
           };
         }
 
+        this.eventAggregator.GetEvent<OutlookShutdownEvent>().Unsubscribe(resetMailItemDelegate);
         return parsedResult;
       });
 

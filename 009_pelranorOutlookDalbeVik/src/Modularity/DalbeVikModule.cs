@@ -18,13 +18,13 @@ namespace pelranor.Outlook.DalbeVik.Modularity
     #region IModule Members
 
     /// <summary>
-    /// Both are singletons, so one service instance, and the one proxy built in its constructor,
-    /// handles every archive call.
+    /// The factory is a singleton; the archive service is built at each resolve, so each archive run
+    /// gets a service, and the proxy built in its constructor, for the target service of that run.
     /// </summary>
     public void Initialize()
     {
       this.container.RegisterType<IPelranorWebServiceFactory, PelranorWebServiceFactory>(lifetimeManager: LifetimeManager.Singleton);
-      this.container.RegisterType<IEmailArchiveService, EmailArchiveService>(lifetimeManager: LifetimeManager.Singleton);
+      this.container.RegisterType<IEmailArchiveService, EmailArchiveService>(lifetimeManager: LifetimeManager.Transient);
     }
 
     #endregion
