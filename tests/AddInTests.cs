@@ -17,6 +17,7 @@ using Microsoft.Practices.Prism.Regions;
 using Microsoft.Practices.ServiceLocation;
 using Microsoft.Practices.Unity;
 using Microsoft.Win32;
+using Outlook.InMemory;
 using pelranor.Outlook.AddIn;
 using pelranor.Outlook.AddIn.Bootstrapping;
 using pelranor.Outlook.AddIn.Config;
@@ -108,6 +109,21 @@ namespace pelranor.Tests
                 .Select(a => a.Value).Distinct().ToList();
             Assert.All(callbacks, name => Assert.NotNull(typeof(OutlookRibbon).GetMethod(name)));
             Assert.Equal(18, callbacks.Count);
+        }
+
+        [Fact]
+        public void ASelectionChangeInTheExplorerInvalidatesTheLoadedRibbon()
+        {
+            var ribbon = new OutlookRibbon(null);
+            var ribbonUI = new OutlookRibbonUI();
+            ribbon.Ribbon_Load(ribbonUI);
+            var explorer = new OutlookExplorer();
+            // As ThisAddIn's start hooks the active explorer.
+            explorer.SelectionChange += () => ribbon.RefreshRibbon();
+
+            explorer.Select(new OutlookMailItem());
+
+            Assert.Equal(1, ribbonUI.Invalidations);
         }
 
         [Fact]

@@ -21,6 +21,10 @@ namespace pelranor.Outlook.AddIn
     {
         private App app;
 
+        private OutlookRibbon ribbon;
+
+        private Explorer explorer;
+
         public ThisAddIn(Application application)
         {
             this.Application = application;
@@ -43,13 +47,21 @@ namespace pelranor.Outlook.AddIn
 
         protected override Office.IRibbonExtensibility CreateRibbonExtensibilityObject()
         {
-            return new OutlookRibbon(this.StartedApp.Bootstrapper.Container.Resolve<IShellViewModel>());
+            return this.ribbon = new OutlookRibbon(this.StartedApp.Bootstrapper.Container.Resolve<IShellViewModel>());
         }
 
         private void ThisAddIn_Startup(object sender, EventArgs e)
         {
             this.StartedApp.Bootstrapper.InitOutlookShells(this.Application);
             this.Application.OptionsPagesAdd += this.Application_OptionsPagesAdd;
+
+            // Office asks the ribbon's callbacks again only after an invalidate; the explorer is kept
+            // so that its event stays hooked.
+            this.explorer = this.Application.ActiveWindow() as Explorer;
+            if (this.explorer != null)
+            {
+                this.explorer.SelectionChange += () => this.ribbon?.RefreshRibbon();
+            }
         }
 
         private void Application_OptionsPagesAdd(PropertyPages pages)
@@ -61,6 +73,9 @@ namespace pelranor.Outlook.AddIn
         private void ThisAddIn_Shutdown(object sender, EventArgs e)
         {
             this.app.Bootstrapper.Container.Resolve<IEventAggregator>().GetEvent<OutlookShutdownEvent>().Publish(null);
+
+            // The App runs until it is shut down; then its thread ends.
+            this.app.Dispatcher.Invoke(() => this.app.Shutdown());
         }
 
         /// <summary>

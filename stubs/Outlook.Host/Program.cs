@@ -1,6 +1,7 @@
 // Stand-in for Outlook's part in loading the add-in (Outlook itself is not rebuilt): the in-memory Outlook
 // with a few mails in the explorer's selection; the add-in is created, asked for its ribbon, started, and
-// its fast-track export button clicked; then the Options dialog asks for its page and Outlook shuts down.
+// its fast-track export button clicked; another mail is selected, which invalidates the ribbon; then the
+// Options dialog asks for its page and Outlook shuts down, which ends the add-in's WPF thread.
 // The add-in starts WPF, so this runs on Windows. Outlook hands the ribbon callbacks COM objects, which they
 // release after their work; the stand-in's control is a managed object, so that release throws there.
 using System;
@@ -26,6 +27,8 @@ namespace Outlook.Host
             var addIn = new ThisAddIn(outlook);
             var ribbon = (OutlookRibbon)addIn.RequestRibbon();
             Console.WriteLine(ribbon.GetCustomUI("Microsoft.Outlook.Explorer"));
+            var ribbonUI = new OutlookRibbonUI();
+            ribbon.Ribbon_Load(ribbonUI);
             addIn.Start();
 
             try
@@ -43,6 +46,8 @@ namespace Outlook.Host
             }
 
             mails.ForEach(m => Console.WriteLine($"{m.Subject}: {m.MessageClass}"));
+            outlook.ActiveExplorer.Select(mails[0]);
+            Console.WriteLine($"Ribbon invalidations after selecting \"{mails[0].Subject}\": {ribbonUI.Invalidations}");
             Console.WriteLine("Options pages: " + string.Join(", ", outlook.OpenOptions().Keys));
             addIn.Stop();
         }

@@ -1,6 +1,6 @@
 // Stand-in for Outlook (the host program, not rebuilt): an in-memory Outlook whose classes implement the
 // interop interfaces declared in 002, so that the add-in's own code runs on it: the application with its
-// active explorer and selection, the Options dialog's pages, inspectors, mail items with sender, recipients, send-using account,
+// active explorer, its selection and its SelectionChange, the loaded ribbon, the Options dialog's pages, inspectors, mail items with sender, recipients, send-using account,
 // attachments whose bytes come through the PropertyAccessor, user properties, Save and SaveAs.
 using System;
 using System.Collections;
@@ -42,6 +42,16 @@ namespace Outlook.InMemory
         public OutlookSelection Items { get; } = new OutlookSelection();
 
         public Selection Selection => this.Items;
+
+        public event ExplorerEvents_10_SelectionChangeEventHandler SelectionChange;
+
+        /// <summary>The user selects these items instead of the current ones.</summary>
+        public void Select(params object[] items)
+        {
+            this.Items.Items.Clear();
+            this.Items.Items.AddRange(items);
+            this.SelectionChange?.Invoke();
+        }
     }
 
     public class OutlookSelection : Selection
@@ -56,6 +66,14 @@ namespace Outlook.InMemory
     public class OutlookInspector : Inspector
     {
         public object CurrentItem { get; set; }
+    }
+
+    /// <summary>The loaded ribbon as Office hands it to the onLoad callback; counts the invalidations.</summary>
+    public class OutlookRibbonUI : IRibbonUI
+    {
+        public int Invalidations { get; private set; }
+
+        public void Invalidate() => this.Invalidations++;
     }
 
     /// <summary>A ribbon control as Office hands it to a callback: its context is the window or selection.</summary>

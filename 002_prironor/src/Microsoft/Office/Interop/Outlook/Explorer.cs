@@ -13,5 +13,11 @@ namespace Microsoft.Office.Interop.Outlook
         //     Returns the items selected in the explorer.
         [DispId(8194)]
         Selection Selection { [MethodImpl(MethodImplOptions.InternalCall)] [return: MarshalAs(UnmanagedType.Interface)] [DispId(8194)] get; }
+
+        // Summary:
+        //     Occurs when the user selects a different or additional item in the explorer.
+        event ExplorerEvents_10_SelectionChangeEventHandler SelectionChange;
     }
+
+    public delegate void ExplorerEvents_10_SelectionChangeEventHandler();
 }
