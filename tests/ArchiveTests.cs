@@ -138,8 +138,10 @@ namespace pelranor.Tests
         [Fact]
         public void TheDialogArchivesIntoTheServiceChosenForItAfterARunIntoAnother()
         {
-            WithImportService((first, _, port) =>
+            var port = SettingsTests.FreePort();
+            using (var first = new ImportService($"http://127.0.0.1:{port}/"))
             {
+                first.Start();
                 var secondPort = SettingsTests.FreePort();
                 using (var second = new ImportService($"http://127.0.0.1:{secondPort}/"))
                 {
@@ -158,7 +160,7 @@ namespace pelranor.Tests
                         Assert.Equal("chosen", second.Messages.Single().Subject);
                     }, secondPort);
                 }
-            });
+            }
         }
 
         [Fact]
