@@ -26,7 +26,7 @@ namespace pelranor.Tests
             Assert.Equal(32, Convert.FromBase64String(viewModel.Key).Length);
             var again = new KeyGenerationViewModel { KeyInitializer = "correct horse battery staple" };
             await ((DelegateCommand)again.GenerateKeyCommand).Execute();
-            Assert.Equal(viewModel.Key, again.Key);
+            Assert.NotEqual(viewModel.Key, again.Key);
         }
 
         [Fact]
@@ -43,7 +43,16 @@ namespace pelranor.Tests
             Assert.False(encrypt.CanExecute());
             viewModel.Value = "s3cret value";
             Assert.True(encrypt.CanExecute());
+            foreach (var typo in new[] { "not base64", Convert.ToBase64String(new byte[10]) })
+            {
+                viewModel.Key = typo;
+                await encrypt.Execute();
+                Assert.Null(viewModel.EncryptedValue);
+                Assert.NotNull(viewModel[nameof(viewModel.EncryptedValue)]);
+            }
+            viewModel.Key = keys.Key;
             await encrypt.Execute();
+            Assert.Null(viewModel[nameof(viewModel.EncryptedValue)]);
 
             var container = SettingsTests.CreateContainer(null);
             var keyName = "helper-" + Guid.NewGuid().ToString("N");

@@ -11,7 +11,7 @@ namespace pelranor.Outlook.AddIn.SettingEncryptionHelper.ViewModels
         string keyInitializer;
         string key;
         ICommand generateKeyCommand;
-        public static byte[] salt = { 0x00, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00 };
+        public static byte[] salt = new byte[16];
 
         public KeyGenerationViewModel()
         {
@@ -60,7 +60,12 @@ namespace pelranor.Outlook.AddIn.SettingEncryptionHelper.ViewModels
 
         private void GenerateKey()
         {
-            Key = Convert.ToBase64String(new Rfc2898DeriveBytes(KeyInitializer, salt).GetBytes(32)); //You can specify the length in bytes
+            // Each key gets a fresh random salt, so the same passphrase never gives the same key.
+            using (var random = RandomNumberGenerator.Create())
+            {
+                random.GetBytes(salt);
+            }
+            Key = Convert.ToBase64String(new Rfc2898DeriveBytes(KeyInitializer, salt, 100000, HashAlgorithmName.SHA256).GetBytes(32)); //You can specify the length in bytes
         }
     }
 }

@@ -1,6 +1,7 @@
 namespace pelranor.Outlook.AddIn.SettingEncryptionHelper.ViewModels
 {
     using System;
+    using System.Security.Cryptography;
     using System.Windows.Input;
     using _prironor.WpfExtensions.ViewModels;
     using Microsoft.Practices.Prism.Commands;
@@ -106,7 +107,17 @@ namespace pelranor.Outlook.AddIn.SettingEncryptionHelper.ViewModels
         
         private void EncryptValue()
         {
-            EncryptedValue = Convert.ToBase64String(encryptor.EncryptSettingValue(Convert.FromBase64String(Key), this.Value, Convert.FromBase64String(InitializationVector)));
+            ClearErrors();
+            try
+            {
+                EncryptedValue = Convert.ToBase64String(encryptor.EncryptSettingValue(Convert.FromBase64String(Key), this.Value, Convert.FromBase64String(InitializationVector)));
+            }
+            catch (Exception ex) when (ex is FormatException || ex is CryptographicException)
+            {
+                // A key or IV that is not Base64, or not of a size the cipher takes, is shown at the result.
+                AddError(nameof(EncryptedValue), ex.Message, false);
+                EncryptedValue = null;
+            }
         }
 
         private void GenerateIV()
