@@ -91,6 +91,7 @@ namespace pelranor.Tests
 
             Assert.Equal(MailItemDirection.Outbound, sent.Direction);
             Assert.Equal(MailItemDirection.Inbound, received.Direction);
+            Assert.Equal(MailItemDirection.Outbound, new Mail(new OutlookMailItem { ReceivedByName = string.Empty }).Direction);
             Assert.Equal(sentOn.ToUniversalTime(), sent.SentDate);
             Assert.Equal(DateTimeKind.Utc, sent.SentDate.Kind);
         }
@@ -104,7 +105,7 @@ namespace pelranor.Tests
             var viewModel = new Mail(item).Attachments.Single();
 
             Assert.Equal(new byte[] { 1, 2, 3 }, viewModel.AttachmentData);
-            Assert.Equal(viewModel.CheckSum, viewModel.CheckSum);
+            Assert.Equal(new FileHandler(new ListLogger()).ComputeCheckSum(new byte[] { 1, 2, 3 }), viewModel.CheckSum);
             Assert.Equal("a.pdf", viewModel.OriginalFileName);
             Assert.Equal(1, attachment.Properties.Reads);
         }

@@ -22,9 +22,8 @@ namespace _prironor.OutlookIntegration.Services
                 throw new ArgumentNullException("logger");
 
             this.logger = logger;
-            // HMACSHA1 without an explicit key gets a random one per instance, so checksums only
-            // compare within the same FileHandler.
-            HashAlgorithm = new HMACSHA1();
+            // An unkeyed SHA-1, so the same bytes give the same checksum in every FileHandler.
+            HashAlgorithm = SHA1.Create();
         }
 
         public string ComputeCheckSum(byte[] byteArray)

@@ -98,9 +98,9 @@ namespace _prironor.OutlookIntegration.ViewModels
             {
                 if (this.direction == MailItemDirection.Undefined)
                 {
-                    // An item with no ReceivedByName counts as sent by the user, otherwise as
-                    // received.
-                    this.direction = this.MailItem.ReceivedByName == null
+                    // An item with no or an empty ReceivedByName counts as sent by the user, otherwise
+                    // as received.
+                    this.direction = string.IsNullOrEmpty(this.MailItem.ReceivedByName)
                         ? MailItemDirection.Outbound
                         : MailItemDirection.Inbound;
                 }
@@ -222,11 +222,11 @@ namespace _prironor.OutlookIntegration.ViewModels
             {
                 this.Logger.Log("Could not read bytes from temporary email content file", Category.Exception, Priority.High);
                 this.Logger.Log(ex.Message, Category.Exception, Priority.High);
+                File.Delete(tmpFullPath);
                 throw;
             }
 
-            // Not reached when saving or reading fails, so a failed read can leave the file
-            // behind.
+            // Not reached when saving or reading fails; a failed read deletes the file above.
             File.Delete(tmpFullPath);
             this.Logger.Log("Deleted email content temporary file: " + tmpFullPath, Category.Debug, Priority.Medium);
 
