@@ -59,9 +59,10 @@ namespace pelranor.Outlook.AddIn.Config
 
         bool ICollection<IEncryptionKeyElement>.Remove(IEncryptionKeyElement item)
         {
-            // Removal is by name and always reports true, even when no element had that name.
+            // Removal is by name and reports whether an element had that name.
+            bool found = Get(item.Name) != null;
             Remove(item.Name);
-            return true;
+            return found;
         }
 
         IEnumerator<IEncryptionKeyElement> IEnumerable<IEncryptionKeyElement>.GetEnumerator()

@@ -44,7 +44,7 @@ namespace pelranor.Outlook.AddIn.Config
                             // over from an older version is the one that gets loaded.
                             UpgradeUserConfig(logger);
 
-                            settings = GetCurrentSettings<PelranorOutlookConfig>("PelranorOutlookConfig");
+                            var loaded = GetCurrentSettings<PelranorOutlookConfig>("PelranorOutlookConfig");
 
                             // Only the first trace listener is examined. LogFile is set only when
                             // that listener is a rolling flat file listener; otherwise it stays
@@ -55,9 +55,13 @@ namespace pelranor.Outlook.AddIn.Config
                                 var rollingFlatFileTraceListenerData = traceListenerData as RollingFlatFileTraceListenerData;
                                 if (rollingFlatFileTraceListenerData != null)
                                 {
-                                    settings.LogFile = rollingFlatFileTraceListenerData.FileName;
+                                    loaded.LogFile = rollingFlatFileTraceListenerData.FileName;
                                 }
                             }
+
+                            // Shared only once complete, so a caller that skips the lock never
+                            // sees it without its LogFile.
+                            settings = loaded;
                         }
                         catch (Exception e)
                         {
