@@ -4,6 +4,7 @@ using System.Configuration;
 using System.IO;
 using System.Linq;
 using System.Net;
+using System.Net.NetworkInformation;
 using System.Net.Sockets;
 using System.Text;
 using System.Threading;
@@ -134,6 +135,8 @@ namespace pelranor.Tests
             {
                 config.IsSetupDone = false;
                 var setup = container.Resolve<SetupDialogViewModel>();
+                Assert.False(setup.IsSettingsTextBoxEnabled);
+                Assert.Equal("No valid settings location was found by DNS.", setup[nameof(setup.IsDNSSelected)]);
                 Assert.True(setup.ShouldShowSetupDialog());
                 Assert.False(setup.ShouldShowSetupDialog());
                 Assert.Equal("=pelranor", Registry.CurrentUser.OpenSubKey(@"Software\Microsoft\Office\Outlook\FormRegions\IPM.Note.pelranor.Archived").GetValue("pelranor.Outlook.AddIn.pelranorEmailArchivedFormRegion"));
@@ -203,7 +206,16 @@ namespace pelranor.Tests
                 var events = container.Resolve<IEventAggregator>();
                 var dirty = new List<bool>();
                 events.GetEvent<OutlookOptionsSetDirtyEvent>().Subscribe(dirty.Add);
-                var page = container.Resolve<PelranorSettingsViewModel>();
+                PelranorSettingsViewModel page, other;
+                using (new DnsServer("127.0.0.2", "_pelranor._tcp." + IPGlobalProperties.GetIPGlobalProperties().DomainName, Path.GetFileName(file)))
+                {
+                    page = container.Resolve<PelranorSettingsViewModel>();
+                    other = container.Resolve<PelranorSettingsViewModel>();
+                }
+                Assert.False(page.IsSettingsTextBoxEnabled);
+                Assert.Equal(Path.GetFileName(file), page.DnsRetrievedSettingsLocation);
+                var refreshed = new HashSet<string>();
+                other.PropertyChanged += (sender, e) => refreshed.Add(e.PropertyName);
 
                 page.IsDNSSelected = false;
                 page.TextSettingLocation = file;
@@ -213,6 +225,7 @@ namespace pelranor.Tests
                 Assert.Equal(file, SavedSettingsLocation());
                 Assert.True(config.IsAdminMode);
                 Assert.False(dirty.Last());
+                Assert.Superset(new HashSet<string> { "IsDNSSelected", "TextSettingLocation", "IsAdminMode", "IsSettingsTextBoxEnabled" }, refreshed);
 
                 var keyName = "key-" + Guid.NewGuid().ToString("N");
                 page.AddNewKeyDialog.Execute(null);

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Net;
@@ -114,10 +115,17 @@ namespace pelranor.Tests
                 dialog.Emails[1].IsSelectedForArchiving = false;
                 dialog.Emails[0].Attachments.First().IsSelectedForArchiving = false;
                 dialog.Emails[0].SelectedReceiverEmailAddress = "other@example.test";
+                var announced = new List<string>();
+                dialog.PropertyChanged += (sender, e) =>
+                {
+                    if (e.PropertyName == nameof(dialog.ArchiveProcessViewModel))
+                        dialog.ArchiveProcessViewModel.PropertyChanged += (process, changed) => announced.Add(changed.PropertyName);
+                };
 
                 ((DelegateCommand)dialog.ArchiveMailItemCommand).Execute().Wait();
 
                 Assert.True(dialog.ArchiveProcessViewModel.Successful);
+                Assert.Contains(nameof(MailArchiveProcessViewModel.ProgressbarMaximumCount), announced);
                 var stored = service.Messages.Single();
                 Assert.Equal("other@example.test", stored.To);
                 Assert.Equal("b.txt", stored.Attachments.Single().FileName);

@@ -38,9 +38,8 @@ namespace pelranor.Outlook.UI.Services
           successEmails.Add(selectedEmail);
           logger.Log(string.Format("Successfully reset message class for email with entryId={0} from {1} to {2}", selectedEmail.EntryID, oldValue, "IPM.Note"), Category.Info, Priority.Low);
         }
-        // Inside the loop, this logs the running count once per selected mail.
-        logger.Log(string.Format("Successfully reset {0} email message classes", successEmails.Count), Category.Info, Priority.Low);
       }
+      logger.Log(string.Format("Successfully reset {0} email message classes", successEmails.Count), Category.Info, Priority.Low);
     }
   }
 }

@@ -51,19 +51,27 @@ namespace pelranor.Outlook.UI.Services
         {
           if (vm.ArchiveMailItemCommand.CanExecute(null))
           {
-            // Execute runs before ArchiveProcessFinished is subscribed, so a process that finishes
-            // during Execute raises the event before the handler is attached.
-            vm.ArchiveMailItemCommand.Execute(null);
-
-            vm.ArchiveProcessViewModel.ArchiveProcessFinished += (s, args) =>
+            // Execute makes the process view model before its run starts; ArchiveProcessFinished
+            // is subscribed as soon as it is set, so a run that finishes during Execute is seen.
+            vm.PropertyChanged += (sender, e) =>
             {
-              if (!vm.ArchiveProcessViewModel.Successful)
+              if (e.PropertyName != nameof(vm.ArchiveProcessViewModel))
               {
-                // Only a failed archive run is shown to the user; a successful one finishes
-                // silently.
-                this.eventAggregator.GetEvent<ShowDialogEvent>().Publish(vm.ArchiveProcessViewModel);
+                return;
               }
+
+              vm.ArchiveProcessViewModel.ArchiveProcessFinished += (s, args) =>
+              {
+                if (!vm.ArchiveProcessViewModel.Successful)
+                {
+                  // Only a failed archive run is shown to the user; a successful one finishes
+                  // silently.
+                  this.eventAggregator.GetEvent<ShowDialogEvent>().Publish(vm.ArchiveProcessViewModel);
+                }
+              };
             };
+
+            vm.ArchiveMailItemCommand.Execute(null);
           }
           else
           {
@@ -74,9 +82,7 @@ namespace pelranor.Outlook.UI.Services
         }
         else
         {
-          this.eventAggregator.GetEvent<ShowMessageEvent>().Publish("#CannotShowExportDialogError");
-          // Thrown only to reach the catch below, which logs it; the user sees the error message
-          // twice.
+          // Thrown only to reach the catch below, which logs it and shows the error message.
           throw new ArgumentNullException(nameof(ArchiveEmailsDialogViewModel));
         }
       }
@@ -136,7 +142,6 @@ namespace pelranor.Outlook.UI.Services
         }
         else
         {
-          this.eventAggregator.GetEvent<ShowMessageEvent>().Publish("#CannotShowExportDialogError");
           throw new ArgumentNullException("vm");
         }
       }

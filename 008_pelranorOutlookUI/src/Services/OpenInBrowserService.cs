@@ -21,6 +21,7 @@ namespace pelranor.Outlook.UI.Services
       {
         // Be sure the browser window is shown on top of all windows
         SetForegroundWindow(openedProcess.MainWindowHandle);
+        openedProcess.Dispose();
       }
     }
 

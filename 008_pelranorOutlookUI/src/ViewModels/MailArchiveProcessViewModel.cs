@@ -74,12 +74,14 @@ namespace pelranor.Outlook.UI.ViewModels
             // Each run gets a fresh collection, so results from an earlier batch never mix into
             // this one.
             this.ArchiveResults = new ObservableCollection<EmailArchiveResultViewModel>();
-            // StepCount reads the collection's Count, so it is re-announced on every add.
+            // StepCount and ProgressbarMaximumCount read the collection's Count, so they are
+            // re-announced on every add.
             this.ArchiveResults.CollectionChanged += this.ArchiveResults_CollectionChanged;
 
             // On shutdown, mails still marked as in progress get their class cleared so they do
-            // not stay in that state.
-            this.eventAggregator.GetEvent<OutlookShutdownEvent>().Subscribe(
+            // not stay in that state. The handler is kept in a local until the run has ended, as
+            // the event holds its subscribers weakly, and is then removed.
+            Action<object> clearInProgressMailItems =
             obj =>
             {
                 foreach (var mailItem in emailsToArchive)
@@ -89,7 +91,8 @@ namespace pelranor.Outlook.UI.ViewModels
                         mailItem.ClearArchivedMessageClass();
                     }
                 }
-            });
+            };
+            this.eventAggregator.GetEvent<OutlookShutdownEvent>().Subscribe(clearInProgressMailItems);
 
             // Every mail is marked and listed before any upload starts, so StepCount is final
             // before CurrentStep begins to move.
@@ -110,6 +113,8 @@ namespace pelranor.Outlook.UI.ViewModels
                 this.CurrentStep++;
             }
 
+            this.eventAggregator.GetEvent<OutlookShutdownEvent>().Unsubscribe(clearInProgressMailItems);
+
             // The result is true only if every result succeeded; an empty batch gives true.
             this.Successful = this.ArchiveResults.All(ar => ar.Result.IsSuccessful);
 
@@ -123,6 +128,7 @@ namespace pelranor.Outlook.UI.ViewModels
         private void ArchiveResults_CollectionChanged(object sender, NotifyCollectionChangedEventArgs e)
         {
             this.RaisePropertyChanged(() => this.StepCount);
+            this.RaisePropertyChanged(() => this.ProgressbarMaximumCount);
         }
 
         public bool Successful

@@ -116,15 +116,15 @@ namespace pelranor.Outlook.UI.ViewModels
       this.AddNewKeyDialog = new DelegateCommand(this.ExecuteAddKeyProcess, this.CanExecuteAddKeyProcess);
       this.validateSettingsLocation = validateSettingsLocation;
      
-      // Writes the backing fields directly so no validation runs and no dirty event is raised
-      // while the page is being built.
+      // Writes the backing fields directly so no validation error is added and no dirty event is
+      // raised while the page is being built.
       this.RefreshSettingValues();
 
       this.EncryptionKeys = new ObservableCollection<EncryptionKeyDataViewModel>();
       this.CreateEncryptionKeyViewModels(pelranorOutlookConfig.EncryptionKeys);
 
       this.resourceService = resourceService;
-      this.IsSettingsTextBoxEnabled = true;
+      this.IsSettingsTextBoxEnabled = !this.isDNSSelected;
       this.ShowAddNewKey = false;
 
       // Subscribed last so refreshes only touch a fully built instance.
@@ -143,11 +143,19 @@ namespace pelranor.Outlook.UI.ViewModels
 
     private void RefreshSettingValues()
     {
-      // An empty or whitespace settings location in the config means DNS discovery is used.
+      // An empty or whitespace settings location in the config means DNS discovery is used; a
+      // DNS location is shown only when it is valid.
       this.isDNSSelected = string.IsNullOrWhiteSpace(this.pelranorOutlookConfig.SettingsLocation);
       this.textSettingLocation = this.pelranorOutlookConfig.SettingsLocation;
       this.TextLogFileLocation = this.pelranorOutlookConfig.LogFile;
       this.isAdminMode = this.pelranorOutlookConfig.IsAdminMode;
+      this.IsSettingsTextBoxEnabled = !this.isDNSSelected;
+      var dnsLocation = this.isDNSSelected ? this.dnsLookupService.LookupSettingsLocation() : string.Empty;
+      this.DnsRetrievedSettingsLocation = this.validateSettingsLocation.IsSettingsLocationValid(dnsLocation) ? dnsLocation : string.Empty;
+      // The fields are announced so a page already shown follows values applied elsewhere.
+      this.RaisePropertyChanged(() => this.IsDNSSelected);
+      this.RaisePropertyChanged(() => this.TextSettingLocation);
+      this.RaisePropertyChanged(() => this.IsAdminMode);
     }
 
     public ICommand DeleteKeyCommand

@@ -58,8 +58,9 @@ namespace pelranor.Outlook.UI.ViewModels
             this.resourceService = resourceService;
             this.logger = logger;
 
-            // set radio button DNS while field is empty
-            this.isDNSSelected = string.IsNullOrWhiteSpace(this.pelranorOutlookConfig.SettingsLocation);
+            // set radio button DNS while field is empty; the setter also disables the text box and
+            // looks the DNS location up
+            this.IsDNSSelected = string.IsNullOrWhiteSpace(this.pelranorOutlookConfig.SettingsLocation);
         }
 
         /// <summary>
@@ -256,6 +257,8 @@ namespace pelranor.Outlook.UI.ViewModels
                     resultArchived.SetValue("pelranor.Outlook.AddIn.pelranorEmailArchivedFormRegion", "=pelranor");
                 }
 
+                resultArchived.Dispose();
+
                 var resultArchiving = Microsoft.Win32.Registry.CurrentUser.OpenSubKey(@"Software\Microsoft\Office\Outlook\FormRegions\IPM.Note.pelranor.ArchivingProgress", true);
 
                 if (resultArchiving == null)
@@ -267,6 +270,8 @@ namespace pelranor.Outlook.UI.ViewModels
                 {
                     resultArchiving.SetValue("pelranor.Outlook.AddIn.pelranorEmailArchivingProgressFormRegion", "=pelranor");
                 }
+
+                resultArchiving.Dispose();
             }
             catch (Exception ex)
             {
