@@ -340,7 +340,7 @@ namespace pelranor.Outlook.UI.ViewModels
     {
       // Environment variables in the configured path are expanded first, so a path like
       // %APPDATA%\x.log opens correctly.
-      Process.Start(Environment.ExpandEnvironmentVariables(this.TextLogFileLocation));
+      Process.Start(Environment.ExpandEnvironmentVariables(this.TextLogFileLocation))?.Dispose();
     }
 
     public string TextSettingLocation
