@@ -1,5 +1,5 @@
 // Stand-in for Outlook (the host program, not rebuilt): an in-memory Outlook whose classes implement the
-// interop interfaces declared in 002, so that the add-in's own code runs on it: the application with its
+// interop interfaces declared in _prironor, so that the add-in's own code runs on it: the application with its
 // active explorer, its selection and its SelectionChange, the loaded ribbon, the Options dialog's pages, inspectors, mail items with sender, recipients, send-using account,
 // attachments whose bytes come through the PropertyAccessor, user properties, Save and SaveAs.
 using System;
