@@ -187,14 +187,14 @@ namespace pelranor.Outlook.DalbeVik
     /// </summary>
     private string GetCustomerIdFromServiceUrl(string url)
     {
-      string tp_URL_Pattern = "customer=";
-      int tp_URL_Pos = url.ToLower().IndexOf(tp_URL_Pattern);
-      if (tp_URL_Pos >= 0)
+      string customerParameter = "customer=";
+      int customerParameterPosition = url.ToLower().IndexOf(customerParameter);
+      if (customerParameterPosition >= 0)
       {
-        string temp = url.Substring(tp_URL_Pos + tp_URL_Pattern.Length).Trim();
-        if (temp.Length > 0)
+        string customerId = url.Substring(customerParameterPosition + customerParameter.Length).Trim();
+        if (customerId.Length > 0)
         {
-          return temp;
+          return customerId;
         }
       }
       return null;

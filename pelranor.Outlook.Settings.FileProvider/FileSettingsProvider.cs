@@ -116,8 +116,8 @@ namespace pelranor.Outlook.Settings.FileProvider
                                                            f.Scope != Setting.ScopeValue.User &&
                                                            f.Scope != Setting.ScopeValue.Group).ToList();
 
-                    var setting = tmpPersonalProfile.Concat(tmpGroupProfile).Concat(tmpDefaultProfile).ToList();
-                    retVal = GetDecryptedSettings(setting);
+                    var matchingSettings = tmpPersonalProfile.Concat(tmpGroupProfile).Concat(tmpDefaultProfile).ToList();
+                    retVal = GetDecryptedSettings(matchingSettings);
                 }
 
                 return retVal;

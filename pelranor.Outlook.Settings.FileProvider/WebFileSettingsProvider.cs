@@ -40,9 +40,9 @@ namespace pelranor.Outlook.Settings.FileProvider
                 using (WebClient webClient = new WebClient())
                 {
                     // The response stream is disposed through the StreamReader wrapping it.
-                    Stream str = webClient.OpenRead(settingsLocation);
+                    Stream stream = webClient.OpenRead(settingsLocation);
 
-                    using (StreamReader streamReader = new StreamReader(str))
+                    using (StreamReader streamReader = new StreamReader(stream))
                     {
                         jsonString = streamReader.ReadToEnd();
                     }

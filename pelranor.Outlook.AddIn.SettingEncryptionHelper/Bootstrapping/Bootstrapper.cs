@@ -51,11 +51,11 @@ namespace pelranor.Outlook.AddIn.SettingEncryptionHelper.Bootstrapping
 
             this.Container.RegisterType<IDependencyContainer, DependencyContainerAdapter>();
             this.Container.RegisterType<ISymmetricEncryption, RijndaelManagedEncryption>();
-            var dc = this.Container.Resolve<IDependencyContainer>();
+            var dependencyContainer = this.Container.Resolve<IDependencyContainer>();
 
-            dc.RegisterAndCreateTemplate<KeyGenerationViewModel, KeyGenerationView>();
-            dc.RegisterAndCreateTemplate<SettingEncryptionViewModel, SettingEncryptionView>();
-            dc.RegisterAndCreateTemplate<MainViewModel, MainView>("MainRegion");
+            dependencyContainer.RegisterAndCreateTemplate<KeyGenerationViewModel, KeyGenerationView>();
+            dependencyContainer.RegisterAndCreateTemplate<SettingEncryptionViewModel, SettingEncryptionView>();
+            dependencyContainer.RegisterAndCreateTemplate<MainViewModel, MainView>("MainRegion");
 
             base.InitializeModules();
         }

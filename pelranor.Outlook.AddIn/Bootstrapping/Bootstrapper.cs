@@ -125,7 +125,7 @@ namespace pelranor.Outlook.AddIn.Bootstrapping
             var configuration = this.Container.Resolve<IPelranorOutlookConfig>();
             var settingsProviderFactory = this.Container.Resolve<ISettingsProviderFactory>();
             bool canInitializeProvider = settingsProviderFactory.CanInitializeProvider(settingsProviderFactory.EvaluateSettingsLocation());
-            bool isAddInEnable = true;
+            bool isAddInEnabled = true;
             if (configuration.IsSetupDone && canInitializeProvider)
             {
                 try
@@ -135,7 +135,7 @@ namespace pelranor.Outlook.AddIn.Bootstrapping
                     {
                         // The comparison is exact and case-sensitive, so "Allow" disables the
                         // add-in.
-                        isAddInEnable = setting.Value.Equals("allow");
+                        isAddInEnabled = setting.Value.Equals("allow");
                     }
                 }
                 catch
@@ -143,7 +143,7 @@ namespace pelranor.Outlook.AddIn.Bootstrapping
                 }
             }
 
-            if (isAddInEnable)
+            if (isAddInEnabled)
             {
                 this.Container.Resolve<IEventAggregator>().GetEvent<SetupDialogEvent>().Publish(null);
             }

@@ -58,11 +58,11 @@ namespace pelranor.Outlook.AddIn.Config
                 //Generate the triple des key
                 TripleDESCryptoServiceProvider tDESCryptoService = new TripleDESCryptoServiceProvider();
 
-                byte[] byValue = Protect(tDESCryptoService.Key);
+                byte[] protectedKey = Protect(tDESCryptoService.Key);
                 EncryptionKeyElement newKey = new EncryptionKeyElement
                 {
                     CanBeDeleted = canBeDeleted,
-                    Value = GetString(byValue),
+                    Value = GetString(protectedKey),
                     Name = keyName
                 };
                 outlookConfig.EncryptionKeys.Add(newKey);
@@ -99,10 +99,10 @@ namespace pelranor.Outlook.AddIn.Config
 
                 EncryptionKeyElement newKey = new EncryptionKeyElement();
                 //protection byte value
-                byte[] byValue = Protect(GetBytes(key));
+                byte[] protectedKey = Protect(GetBytes(key));
 
                 newKey.CanBeDeleted = canBeDeleted;
-                newKey.Value = GetString(byValue);
+                newKey.Value = GetString(protectedKey);
                 newKey.Name = keyName;
 
                 outlookConfig.EncryptionKeys.Add(newKey);
@@ -126,8 +126,8 @@ namespace pelranor.Outlook.AddIn.Config
             try
             {
                 // With duplicate names only the first match is used.
-                string s = outlookConfig.EncryptionKeys.Where(f => f.Name == keyName).Select(f => f.Value).First();
-                return Unprotect(GetBytes(s));
+                string storedKey = outlookConfig.EncryptionKeys.Where(f => f.Name == keyName).Select(f => f.Value).First();
+                return Unprotect(GetBytes(storedKey));
             }
             catch (Exception ex)
             {

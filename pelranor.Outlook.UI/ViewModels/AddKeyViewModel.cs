@@ -78,11 +78,11 @@ namespace pelranor.Outlook.UI.ViewModels
         /// </summary>
         private bool CanSaveKey()
         {
-            var v = string.IsNullOrWhiteSpace(this.Value);
-            var n = string.IsNullOrWhiteSpace(this.Name);
+            var isValueEmpty = string.IsNullOrWhiteSpace(this.Value);
+            var isNameEmpty = string.IsNullOrWhiteSpace(this.Name);
             // Uses the backing field, which holds the same value as Name.
-            var nex = this.pelranorOutlookConfig.EncryptionKeys.Any(f => f.Name == this.name);
-            return !v && !n && !nex;
+            var nameExists = this.pelranorOutlookConfig.EncryptionKeys.Any(f => f.Name == this.name);
+            return !isValueEmpty && !isNameEmpty && !nameExists;
         }
 
         private void OnDialogClosed()

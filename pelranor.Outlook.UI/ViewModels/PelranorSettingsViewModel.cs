@@ -446,9 +446,9 @@ namespace pelranor.Outlook.UI.ViewModels
       }
     }
 
-    private void RaiseOutlookOptionDirty(bool IsValid)
+    private void RaiseOutlookOptionDirty(bool isValid)
     {
-      this.eventAggregator.GetEvent<OutlookOptionsSetDirtyEvent>().Publish(IsValid);
+      this.eventAggregator.GetEvent<OutlookOptionsSetDirtyEvent>().Publish(isValid);
     }
 
     public ICommand ShowLogFileCommand
@@ -521,7 +521,7 @@ namespace pelranor.Outlook.UI.ViewModels
       this.AddKeyViewModel.DialogClosed += this.OnDialogClosed;
     }
 
-    private void OnDialogClosed(object e, EventArgs args)
+    private void OnDialogClosed(object sender, EventArgs args)
     {
       // Reads the field rather than the property and must run before it is set to null below.
       this.EncryptionKeys.Add(this.addKeyViewModel.EncryptionKeyDataViewModel);
