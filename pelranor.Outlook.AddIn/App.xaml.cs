@@ -62,14 +62,14 @@ namespace pelranor.Outlook.AddIn
             App app = null;
             // WPF needs an STA thread with its own dispatcher, so the App runs on a new thread
             // rather than the caller's.
-            Thread newWPFThread = new Thread(new ThreadStart(() =>
+            Thread newWPFThread = new Thread(() =>
             {
                 app = new App();
                 // OnExplicitShutdown keeps the dispatcher alive with no window open; the app ends
                 // only when Shutdown is called.
                 app.ShutdownMode = ShutdownMode.OnExplicitShutdown;
                 app.Run();
-            }));
+            });
             newWPFThread.SetApartmentState(ApartmentState.STA);
             newWPFThread.Start();
 

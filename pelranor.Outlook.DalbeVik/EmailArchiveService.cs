@@ -92,7 +92,7 @@ namespace pelranor.Outlook.DalbeVik
       string returnValue = string.Empty;
 
       // The blocking SOAP call runs on a worker thread.
-      var result = await Task.Factory.StartNew<IEmailArchiveResult>(() =>
+      return await Task.Factory.StartNew<IEmailArchiveResult>(() =>
       {
         IEmailArchiveResult parsedResult;
         try
@@ -167,8 +167,6 @@ namespace pelranor.Outlook.DalbeVik
         this.eventAggregator.GetEvent<OutlookShutdownEvent>().Unsubscribe(resetMailItemDelegate);
         return parsedResult;
       });
-
-      return result;
     }
 
     /// <summary>

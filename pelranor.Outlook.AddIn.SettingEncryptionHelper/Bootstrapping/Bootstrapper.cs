@@ -62,8 +62,7 @@ namespace pelranor.Outlook.AddIn.SettingEncryptionHelper.Bootstrapping
 
         protected override DependencyObject CreateShell()
         {
-            var shell = this.Container.TryResolve<Shell>();
-            return shell;
+            return this.Container.TryResolve<Shell>();
         }
 
         protected override void InitializeShell()

@@ -45,8 +45,7 @@ namespace pelranor.Outlook.AddIn.Bootstrapping
 
             // Each value is consumed by one request. The requested type only guides how the value
             // is turned into a resolver policy.
-            var result = this.parameterValues.Dequeue().GetResolverPolicy(dependencyType);
-            return result;
+            return this.parameterValues.Dequeue().GetResolverPolicy(dependencyType);
         }
     }
 }

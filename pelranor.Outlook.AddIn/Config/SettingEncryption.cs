@@ -95,8 +95,7 @@ namespace pelranor.Outlook.AddIn.Config
 
         private string GetString(byte[] bytes)
         {
-            string result = Convert.ToBase64String(bytes, 0, bytes.Length);
-            return result;
+            return Convert.ToBase64String(bytes, 0, bytes.Length);
         }
     }
 }

@@ -13,8 +13,7 @@ namespace pelranor.Outlook.AddIn.Network
         public Uri GetProxy(Uri destination)
         {
             // 返回用于访问互联网资源的代理URI。
-            Uri proxyURI = new Uri(ConfigurationManager.AppSettings["proxyaddress"]);
-            return proxyURI;
+            return new Uri(ConfigurationManager.AppSettings["proxyaddress"]);
         }
 
         public bool IsBypassed(Uri host)

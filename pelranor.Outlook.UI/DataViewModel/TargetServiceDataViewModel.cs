@@ -24,7 +24,7 @@ namespace pelranor.Outlook.UI.DataViewModel
             private set
             {
                 this.targetServiceModel = value;
-                RaisePropertyChanged<PelranorServiceSetting>(() => this.TargetServiceModel);
+                RaisePropertyChanged(() => this.TargetServiceModel);
             }
         }
 

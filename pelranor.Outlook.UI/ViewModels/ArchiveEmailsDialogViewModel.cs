@@ -145,8 +145,7 @@ namespace pelranor.Outlook.UI.ViewModels
         /// </summary>
         private List<TargetServiceDataViewModel> CreateTargetServiceDataViewModels(IList<PelranorServiceSetting> targetServices)
         {
-            var elements = targetServices.Select(targetService => new TargetServiceDataViewModel(targetService));
-            return elements.ToList();
+            return targetServices.Select(targetService => new TargetServiceDataViewModel(targetService)).ToList();
         }
 
         #region Properties

@@ -47,7 +47,7 @@ namespace pelranor.Outlook.UI.ViewModels
         public override string ContentFileName
         {
             // Every read yields a new GUID, so read it once and keep the value.
-            get { return $"EmailContent_{Guid.NewGuid().ToString()}"; }
+            get { return $"EmailContent_{Guid.NewGuid()}"; }
         }
             public void SetArchivingProgressMesssageClass()
             {

@@ -93,9 +93,7 @@ namespace pelranor.Outlook.UI.ViewModels
         private bool IsSettingValid()
         {
             var settingsLocation = this.settingsProviderFactory.EvaluateSettingsLocation();
-            bool canSettingLocationLookupUp = this.settingsProviderFactory.CanInitializeProvider(settingsLocation);
-
-            return canSettingLocationLookupUp;
+            return this.settingsProviderFactory.CanInitializeProvider(settingsLocation);
         }
 
         public string GetExportButtonWizardLabel(Office.IRibbonControl control)

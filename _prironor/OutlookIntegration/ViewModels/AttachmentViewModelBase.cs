@@ -99,8 +99,7 @@ namespace _prironor.OutlookIntegration.ViewModels
         {
             // Reads the attachment's binary content through the MAPI property given by the
             // constant above.
-            var data =this.Attachment.PropertyAccessor.GetProperty(AttachmenAsByteArrayProperty);
-            return data;
+            return this.Attachment.PropertyAccessor.GetProperty(AttachmenAsByteArrayProperty);
         }
 
         public string OriginalFileName

@@ -272,7 +272,7 @@ namespace _prironor.OutlookIntegration.ViewModels
                     {
                         TAttachmentViewModel att = this.attachmentViewModelFactory.Create(attDef);
                         this.attachments.Add(att);
-                        ((INotifyPropertyChanged)att).PropertyChanged += this.AttachmentViewModelPropertyChangedHandler;
+                        att.PropertyChanged += this.AttachmentViewModelPropertyChangedHandler;
                     }
                 }
                 return this.attachments;
