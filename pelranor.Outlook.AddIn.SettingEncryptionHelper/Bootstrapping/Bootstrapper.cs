@@ -55,7 +55,7 @@ namespace pelranor.Outlook.AddIn.SettingEncryptionHelper.Bootstrapping
 
             dependencyContainer.RegisterAndCreateTemplate<KeyGenerationViewModel, KeyGenerationView>();
             dependencyContainer.RegisterAndCreateTemplate<SettingEncryptionViewModel, SettingEncryptionView>();
-            dependencyContainer.RegisterAndCreateTemplate<MainViewModel, MainView>("MainRegion");
+            dependencyContainer.RegisterAndCreateTemplate<MainViewModel, MainView>(RegionNames.MainRegion);
 
             base.InitializeModules();
         }

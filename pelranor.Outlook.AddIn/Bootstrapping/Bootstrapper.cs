@@ -2,6 +2,7 @@ using _prironor.ApplicationExtensions.DependencyInjection;
 using _prironor.ApplicationExtensions.Logging;
 using _prironor.OutlookIntegration.Behaviors;
 using _prironor.OutlookIntegration.Helpers;
+using _prironor.OutlookIntegration.Region;
 using _prironor.OutlookIntegration.Views;
 using Microsoft.Office.Interop.Outlook;
 using Microsoft.Practices.EnterpriseLibrary.Logging;
@@ -89,7 +90,7 @@ namespace pelranor.Outlook.AddIn.Bootstrapping
         {
             var activeWindow = outlookApp.ActiveWindow();
             // Dialog region popups are parented to the client's active window handle.
-            RegionDialogBehavior.RegisterNewPopupRegion(new OfficeWin32Window(activeWindow).Handle, "DialogMainRegion");
+            RegionDialogBehavior.RegisterNewPopupRegion(new OfficeWin32Window(activeWindow).Handle, RegionNames.DialogMainRegion);
 
             // Invoke is synchronous, so the host is registered before the first-use check runs.
             Dispatcher.CurrentDispatcher.Invoke(() =>

@@ -1,6 +1,7 @@
 using System;
 using _prironor.ApplicationExtensions.DependencyInjection;
 using _prironor.ApplicationExtensions.Events;
+using _prironor.OutlookIntegration.Region;
 using _prironor.OutlookIntegration.Services;
 using _prironor.OutlookIntegration.ViewModels;
 using _prironor.WpfExtensions.Helpers;
@@ -99,12 +100,12 @@ namespace pelranor.Outlook.UI.Modularity
 
             // Options view goes to the options region; the dialog views below all share
             // "DialogMainRegion".
-            this.container.RegisterAndCreateTemplate<PelranorSettingsViewModel, PelranorSettingsView>("OptionsMainRegion");
-            this.container.RegisterAndCreateTemplate<ArchiveEmailsDialogViewModel, ArchiveEmailsDialogView>("DialogMainRegion");
+            this.container.RegisterAndCreateTemplate<PelranorSettingsViewModel, PelranorSettingsView>(RegionNames.OptionsMainRegion);
+            this.container.RegisterAndCreateTemplate<ArchiveEmailsDialogViewModel, ArchiveEmailsDialogView>(RegionNames.DialogMainRegion);
             this.container.RegisterAndCreateTemplate<MailArchiveProcessViewModel, MailArchiveProcessView>();
 
-            this.container.RegisterAndCreateTemplate<SetupDialogViewModel, SetupDialogView>("DialogMainRegion");
-            this.container.RegisterAndCreateTemplate<AddKeyViewModel, AddKeyView>("DialogMainRegion");
+            this.container.RegisterAndCreateTemplate<SetupDialogViewModel, SetupDialogView>(RegionNames.DialogMainRegion);
+            this.container.RegisterAndCreateTemplate<AddKeyViewModel, AddKeyView>(RegionNames.DialogMainRegion);
 
             this.container.RegisterInstance(this.container.TryResolve<ExportEmailDialogService>());
             this.container.RegisterInstance(this.container.TryResolve<SetupDialogService>());

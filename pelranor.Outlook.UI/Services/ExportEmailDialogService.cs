@@ -3,6 +3,7 @@ namespace pelranor.Outlook.UI.Services
   using _prironor.ApplicationExtensions.DependencyInjection;
   using _prironor.ApplicationExtensions.Events;
   using _prironor.OutlookIntegration.Email;
+  using _prironor.OutlookIntegration.Region;
   using _prironor.ApplicationExtensions.Logging;
   using Microsoft.Practices.Prism.PubSubEvents;
   using Microsoft.Practices.Prism.Regions;
@@ -98,14 +99,14 @@ namespace pelranor.Outlook.UI.Services
       // Dispatcher.Invoke lets publisher-thread subscribers change the regions on the UI thread.
       Application.Current.Dispatcher.Invoke(() =>
       {
-        this.regionManager.AddToRegion("DialogMainRegion", vm);
-        this.regionManager.Regions["DialogMainRegion"].Activate(vm);
+        this.regionManager.AddToRegion(RegionNames.DialogMainRegion, vm);
+        this.regionManager.Regions[RegionNames.DialogMainRegion].Activate(vm);
       });
     }
 
     private void CloseExportDialog(object obj)
     {
-      IRegion dialogRegion = this.regionManager.Regions["DialogMainRegion"];
+      IRegion dialogRegion = this.regionManager.Regions[RegionNames.DialogMainRegion];
 
       foreach (object content in dialogRegion.ActiveViews)
       {

@@ -1,6 +1,7 @@
 namespace pelranor.Outlook.UI.Services
 {
   using _prironor.ApplicationExtensions.DependencyInjection;
+  using _prironor.OutlookIntegration.Region;
   using Microsoft.Practices.Prism.Regions;
   using Microsoft.Practices.Prism.PubSubEvents;
   using pelranor.Outlook.UI.ViewModels;
@@ -27,7 +28,7 @@ namespace pelranor.Outlook.UI.Services
     /// </summary>
     private void CloseSetupDialog(object obj)
     {
-      IRegion dialogRegion = this.regionManager.Regions["DialogMainRegion"];
+      IRegion dialogRegion = this.regionManager.Regions[RegionNames.DialogMainRegion];
 
       foreach (object content in dialogRegion.ActiveViews)
       {
@@ -44,8 +45,8 @@ namespace pelranor.Outlook.UI.Services
 
       if (setupDialogViewModel != null && setupDialogViewModel.ShouldShowSetupDialog())
       {
-        this.regionManager.AddToRegion("DialogMainRegion", setupDialogViewModel);
-        this.regionManager.Regions["DialogMainRegion"].Activate(setupDialogViewModel);
+        this.regionManager.AddToRegion(RegionNames.DialogMainRegion, setupDialogViewModel);
+        this.regionManager.Regions[RegionNames.DialogMainRegion].Activate(setupDialogViewModel);
       }
     }
   }
