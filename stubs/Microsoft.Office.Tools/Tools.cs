@@ -1,5 +1,5 @@
 // Stand-in for the VSTO runtime (Microsoft.Office.Tools.*), which no registry serves: the base classes that the
-// add-in's ThisAddIn, CompiledBaseClasses and form regions derive from, and the three calls Office makes on an
+// add-in's ThisAddIn, ribbon and form region collections and form regions derive from, and the three calls Office makes on an
 // add-in (ask for its ribbon, start it, shut it down). Plain: it hosts nothing itself.
 using System;
 using System.Collections.Generic;
